@@ -1,0 +1,104 @@
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Holds money (PlayerPrefs string KEY_0) and gems (int KEY_GEM), saves every change and shows
+/// both.
+/// </summary>
+public class MoneyControl : MonoBehaviour
+{
+    public Text _Text_Money;
+    public Text _Text_Gem;
+
+    const string _KEY_MONEY = "KEY_0";
+    const string _KEY_GEM = "KEY_GEM";
+
+    private double _Double_Money;
+    private int _Int_Gem;
+
+    public void Load()
+    {
+        double money;
+        if (!double.TryParse(PlayerPrefs.GetString(_KEY_MONEY, "0"), NumberStyles.Float, CultureInfo.InvariantCulture, out money))
+        {
+            money = 0;
+        }
+        _Double_Money = money;
+        _Int_Gem = PlayerPrefs.GetInt(_KEY_GEM, 0);
+        Show();
+    }
+
+    /// <summary>
+    /// Adds value to the money.
+    /// </summary>
+    public void set_Money(double value)
+    {
+        _Double_Money += value;
+        SaveMoney();
+    }
+
+    /// <summary>
+    /// Adds value to the gems.
+    /// </summary>
+    public void set_Gem(int value)
+    {
+        _Int_Gem += value;
+        SaveGem();
+    }
+
+    /// <summary>
+    /// Takes the amount only when it is there; returns whether it was taken.
+    /// </summary>
+    public bool Sub_Money(double value)
+    {
+        if (_Double_Money < value)
+        {
+            return false;
+        }
+        _Double_Money -= value;
+        SaveMoney();
+        return true;
+    }
+
+    public bool Sub_Gem(int value)
+    {
+        if (_Int_Gem < value)
+        {
+            return false;
+        }
+        _Int_Gem -= value;
+        SaveGem();
+        return true;
+    }
+
+    public double get_Money()
+    {
+        return _Double_Money;
+    }
+
+    public int get_Gem()
+    {
+        return _Int_Gem;
+    }
+
+    void SaveMoney()
+    {
+        PlayerPrefs.SetString(_KEY_MONEY, _Double_Money.ToString("R", CultureInfo.InvariantCulture));
+        SaveManager.Save();
+        Show();
+    }
+
+    void SaveGem()
+    {
+        PlayerPrefs.SetInt(_KEY_GEM, _Int_Gem);
+        SaveManager.Save();
+        Show();
+    }
+
+    void Show()
+    {
+        _Text_Money.text = Util.GetMoenyString(_Double_Money);
+        _Text_Gem.text = _Int_Gem.ToString();
+    }
+}
