@@ -48,7 +48,8 @@ public class TaskControl : MonoBehaviour
         LoadTaskData();
 
         // Index가 -1 일 경우 아직 한번도 접속하지 않았단 뜻
-        if (_Int_Index == -1)
+        // A tutorial step still saved after the tutorial ended (closed during the wait) waits too.
+        if (_Int_Index == -1 || (_Int_Index >= 100 && _Int_Index < 200 && GetIsFinishTutorial(3)))
         {
             StartCoroutine(Wait());
         }
