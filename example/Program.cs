@@ -76,6 +76,10 @@ public static class Program
         {
             return "no object " + objectName;
         }
+        if (!SceneBuilder.CanTap(target, method))
+        {
+            return "not tappable now: " + objectName + " " + method;
+        }
         if (method == "SetActive")
         {
             target.SetActive(args[0] == "1" || args[0] == "true");

@@ -18,6 +18,8 @@ public static class SceneBuilder
     static PartTimeInfo[] _PartTimes;
     static LuckyCatEventInfo[] _LuckyCats;
     static string _Language;
+    static readonly System.Collections.Generic.List<(GameObject button, GameObject target, string method)> _Wires =
+        new System.Collections.Generic.List<(GameObject, GameObject, string)>();
 
     /// <summary>
     /// Registers the three scenes with the engine's SceneManager, reading the data from dataDir.
@@ -100,6 +102,24 @@ public static class SceneBuilder
         return image.gameObject.AddComponent<Button>();
     }
 
+    /// <summary>
+    /// Notes that the button calls that handler on the target, as its click event would.
+    /// </summary>
+    static void Wire(Component button, Component target, string method)
+    {
+        _Wires.Add((button.gameObject, target.gameObject, method));
+    }
+
+    /// <summary>
+    /// A handler that buttons are wired to can be tapped only through one that is on screen and
+    /// interactable.
+    /// </summary>
+    public static bool CanTap(GameObject target, string method)
+    {
+        var wires = _Wires.Where(w => w.target == target && w.method == method).ToArray();
+        return wires.Length == 0 || wires.Any(w => w.button.activeInHierarchy && (w.button.GetComponent<Button>() == null || w.button.GetComponent<Button>().interactable));
+    }
+
     static Sprite Art(string name)
     {
         return new Sprite(name);
@@ -126,6 +146,7 @@ public static class SceneBuilder
 
     static void Build(int scene)
     {
+        _Wires.Clear();
         var root = Make("Scene_" + scene, null).transform;
         GameManager gm = Make<GameManager>("GameManager", root);
         gm._Int_SceneNum = scene;
@@ -386,6 +407,7 @@ public static class SceneBuilder
         Clock clock = Make<Clock>("Clock", root);
         clock._GameManager = gm;
         clock._Btn_OfflineIncome = Pic("OfflineIncomeButton", hud, false).gameObject;
+        Wire(clock._Btn_OfflineIncome.transform, clock, "OnClicked_OfflineIncome");
         clock._Double_OffLineTime_MAX = 7200;
         clock._Double_AdCoolTime = 300;
         gm._Clock = clock;
@@ -520,6 +542,7 @@ public static class SceneBuilder
         view._Sprite_Gem = Art("UI/Gem");
         view._Sprite_Coin = Art("UI/Coin");
         view._Btn_Reward = Pic("RewardButton", view.transform, false).gameObject;
+        Wire(view._Btn_Reward.transform, view, "OnClicked_Reward");
         return view;
     }
 
@@ -571,6 +594,8 @@ public static class SceneBuilder
         view._Image_ItemIcon = Pic("ItemIcon", view.transform);
         view._Btn_BuyMoney = Btn("BuyMoney", view.transform, out _);
         view._Btn_BuyGem = Btn("BuyGem", view.transform, out _);
+        Wire(view._Btn_BuyMoney, view, "OnClicked_BuyWithMoney");
+        Wire(view._Btn_BuyGem, view, "OnClicked_BuyWithCrystal");
         view._Arr_StatsSprite = Arts("UI/Stat_", 5);
         view._Arr_StatsColor = new[] { new Color(0.3f, 0.5f, 1), new Color(0.3f, 1, 0.3f), new Color(1, 0.6f, 0.8f), new Color(1, 0.8f, 0.2f), new Color(1, 0.3f, 0.3f) };
         view._Arr_StatsPanel = Enumerable.Range(0, 5).Select(i => Make("Stat_" + i, view.transform, false)).ToArray();
@@ -623,6 +648,7 @@ public static class SceneBuilder
         cell._Text_1stPrize = Label("FirstPrize", cell.transform);
         cell._Text_MPSInc = Label("Increase", cell.transform);
         cell._Btn_Upgrade = Btn("Upgrade", cell.transform, out _);
+        Wire(cell._Btn_Upgrade, cell, "OnClickedUpgrade");
         cell._Image_Frame = Pic("Frame", cell.transform);
         cell._Image_Icon = Pic("Icon", cell.transform);
         cell._Gmobj_Cover = Pic("Cover", cell.transform).gameObject;
@@ -638,6 +664,9 @@ public static class SceneBuilder
         cell._Btn_Reward = Btn("Reward", cell.transform, out _);
         cell._Btn_Upgrade = Btn("Upgrade", cell.transform, out _);
         cell._Btn_ImdComp = Btn("FinishNow", cell.transform, out _);
+        Wire(cell._Btn_Reward, cell, "OnClickedRewardButton");
+        Wire(cell._Btn_Upgrade, cell, "OnClickedUpgrade");
+        Wire(cell._Btn_ImdComp, cell, "OnClickedImdCompButton");
         cell._Rtr_ProgressBar = Pic("Progress", cell.transform).rectTransform;
         cell._Text_Level = Label("Level", cell.transform);
         cell._Text_RemainTime = Label("RemainTime", cell.transform);
@@ -663,6 +692,9 @@ public static class SceneBuilder
         cell._Btn_Buy = Btn("Buy", cell.transform, out cell._Image_BtnBuy);
         cell._Btn_Upgrade = Btn("Upgrade", cell.transform, out cell._Image_BtnUpgrade);
         cell._Btn_ClassUp = Btn("ClassUp", cell.transform, out cell._Image_BtnClassUp);
+        Wire(cell._Btn_Buy, cell, "OnClicked_Upgrade");
+        Wire(cell._Btn_Upgrade, cell, "OnClicked_Upgrade");
+        Wire(cell._Btn_ClassUp, cell, "OnClicked_ClassUp");
         cell._Text_Cost = Label("Cost", cell.transform);
         cell._Text_Name = Label("Name", cell.transform);
         cell._Text_Income = Label("Income", cell.transform);
@@ -686,6 +718,7 @@ public static class SceneBuilder
         cell._PopUpView = buyItem;
         cell._Text_Name = Label("Name", cell.transform);
         cell._Btn_Buy = Btn("Buy", cell.transform, out _);
+        Wire(cell._Btn_Buy, cell, "OnClicked_BuyButton");
         cell._Text_Cost = Label("Cost", cell.transform);
         cell._Text_Requirement = Label("Requirement", cell.transform);
         cell._Image_BG = Pic("Back", cell.transform);
@@ -702,6 +735,7 @@ public static class SceneBuilder
         Cell_Space cell = Make<Cell_Space>("Area_" + target, tap.transform);
         cell._GameManager = gm;
         cell._Btn_Move = Btn("Move", cell.transform, out _);
+        Wire(cell._Btn_Move, cell, "OnClicked_BtnMove");
         cell._Gobj_Lock = Pic("Lock", cell.transform).gameObject;
         cell._Gobj_Cover = Pic("Cover", cell.transform).gameObject;
         cell._Int_TargetScenNum = target;
