@@ -114,18 +114,14 @@ public class Clock : MonoBehaviour
         _GameManager._PupUpView_OffLine.InitOffLineIncome(Math.Min(_Double_AwaySecond, _Double_OffLineTime_MAX));
     }
 
+    /// <summary>
+    /// The machine's clock stands in for the time server, which cannot be reached without the
+    /// network.
+    /// </summary>
     void TakeServerTime()
     {
-        try
-        {
-            _Double_ServerTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            _IsFail = false;
-        }
-        catch (Exception)
-        {
-            _Double_ServerTime = 0;
-            _IsFail = true;
-        }
+        _IsFail = Application.internetReachability == NetworkReachability.NotReachable;
+        _Double_ServerTime = _IsFail ? 0 : DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         _Float_InitTime = Time.time;
         _IsTimeSet = true;
     }

@@ -6,8 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Jobs 12-17 (lucky cat, offline income, free coins, settings, gem shop, notices), then the
-/// clock's rules they rest on. The clock's failure cannot be brought about: the machine's clock
-/// that stands in for the time server always answers.
+/// clock's rules they rest on.
 /// </summary>
 public class PopUpTests
 {
@@ -209,6 +208,30 @@ public class PopUpTests
         }
         Assert.Equal(L("NOTI_T0"), Play.Text("PopUps/Notice/Title"));
         Assert.Equal(0, gm.GetMoney());
+    }
+
+    [Fact]
+    public void WithoutTheTimeServerTheAdsShowNotice0()
+    {
+        Application.internetReachability = NetworkReachability.NotReachable;
+        try
+        {
+            GameManager gm = Play.Start();
+            Host.Run(1);
+            Play.Do("LuckyCat InitLuckyCatEvent 0");
+            Play.Do("LuckyCat OnClicked_YesButton");
+            Assert.Equal(L("NOTI_T0"), Play.Text("PopUps/Notice/Title"));
+            Play.Do("Notice OnClicked_OKButton");
+            Play.Do("GameManager OnClickedAddCoinButton");
+            Play.Do("PopUpView OnClicked_WatchAd");
+            Assert.Equal(L("NOTI_T0"), Play.Text("PopUps/Notice/Title"));
+            Assert.Equal(0, gm.GetMoney());
+            Assert.False(AdReady());
+        }
+        finally
+        {
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
     }
 
     [Fact]
