@@ -30,17 +30,19 @@ public static class Util
         }
 
         int digits = (int)Math.Floor(Math.Log10(money)) + 1;
-        // Three leading figures, cut rather than rounded so 999999 stays "999K".
-        double figures = Math.Floor(money / Math.Pow(10, digits - 3));
+        // Three leading figures, cut rather than rounded so 999999 stays "999K"; the tiny
+        // allowance keeps a division that lands just under a whole number (1e27 / 1e25) from
+        // losing a figure.
+        double figures = Math.Floor(money / Math.Pow(10, digits - 3) * (1 + 1e-12));
         if (figures >= 1000)
         {
             digits++;
-            figures = Math.Floor(money / Math.Pow(10, digits - 3));
+            figures = Math.Floor(money / Math.Pow(10, digits - 3) * (1 + 1e-12));
         }
         else if (figures < 100)
         {
             digits--;
-            figures = Math.Floor(money / Math.Pow(10, digits - 3));
+            figures = Math.Floor(money / Math.Pow(10, digits - 3) * (1 + 1e-12));
         }
 
         string str = ((int)figures).ToString();

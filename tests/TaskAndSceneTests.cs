@@ -147,8 +147,8 @@ public class TaskAndSceneTests
     }
 
     [Theory]
-    [InlineData(5, "Hire 1 helpers", "5", "KEY_13=10")]
-    [InlineData(11, "Hire 2 helpers", "10", "KEY_17=10")]
+    [InlineData(5, "Hire 1 helpers", "5", "KEY_13=11")]
+    [InlineData(11, "Hire 2 helpers", "10", "KEY_17=13")]
     public void BuyingItem5Or11StartsTheSpecialTask(int item, string task, string gems, string maxLottery)
     {
         Begin(Owned(1, item - 1, Tuto.Append(maxLottery).Append("KEY_0=9000000").ToArray()));
