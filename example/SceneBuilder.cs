@@ -112,12 +112,17 @@ public static class SceneBuilder
 
     /// <summary>
     /// A handler that buttons are wired to can be tapped only through one that is on screen and
-    /// interactable.
+    /// interactable, and not under its cell's cover (a shown cover takes the taps of a locked cell).
     /// </summary>
     public static bool CanTap(GameObject target, string method)
     {
         var wires = _Wires.Where(w => w.target == target && w.method == method).ToArray();
-        return wires.Length == 0 || wires.Any(w => w.button.activeInHierarchy && (w.button.GetComponent<Button>() == null || w.button.GetComponent<Button>().interactable));
+        return wires.Length == 0 || wires.Any(w => w.button.activeInHierarchy && !Covered(w.button.transform.parent) && (w.button.GetComponent<Button>() == null || w.button.GetComponent<Button>().interactable));
+    }
+
+    static bool Covered(Transform cell)
+    {
+        return cell != null && Enumerable.Range(0, cell.childCount).Any(i => cell.GetChild(i).gameObject.name == "Cover" && cell.GetChild(i).gameObject.activeSelf);
     }
 
     static Sprite Art(string name)
