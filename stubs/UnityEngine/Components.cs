@@ -140,11 +140,6 @@ namespace UnityEngine
             _Parameters[name] = value;
         }
 
-        public int GetInteger(string name)
-        {
-            return _Parameters.TryGetValue(name, out object v) ? (int)v : 0;
-        }
-
         void Begin(string clip)
         {
             if (_Clips.TryGetValue(clip, out var events))

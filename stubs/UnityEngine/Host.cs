@@ -9,7 +9,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
     }
 
@@ -108,7 +107,6 @@ namespace UnityEngine
         public static void Frame()
         {
             float step = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
-            Time.deltaTime = step;
             Time.time += step;
             Time.frameCount++;
 

@@ -36,11 +36,6 @@ namespace UnityEngine
             return !IsNull(o);
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         public static void Destroy(Object obj)
         {
             if (IsNull(obj))
@@ -166,10 +161,6 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get; private set; }
 
-        public GameObject() : this("GameObject")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -259,11 +250,6 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             return _All.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null);
         }
 
         /// <summary>
@@ -404,12 +390,6 @@ namespace UnityEngine
             get { return _gameObject.transform; }
         }
 
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
-        }
-
         internal void Attach(GameObject go)
         {
             _gameObject = go;
@@ -435,10 +415,6 @@ namespace UnityEngine
             return _gameObject.GetComponent<T>();
         }
 
-        public void SendMessage(string methodName, object value)
-        {
-            _gameObject.SendMessage(methodName, value);
-        }
     }
 
     public class Behaviour : Component
@@ -458,7 +434,6 @@ namespace UnityEngine
 
         public Vector3 position;
         public Vector3 localScale = Vector3.one;
-        public Vector3 localEulerAngles;
 
         public Transform parent
         {
@@ -507,7 +482,6 @@ namespace UnityEngine
         {
             position = other.position;
             localScale = other.localScale;
-            localEulerAngles = other.localEulerAngles;
         }
     }
 
