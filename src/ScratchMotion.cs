@@ -57,9 +57,8 @@ public class ScratchMotion : MonoBehaviour
             _Vector3_Origin = _SpriteRenderer.transform.position;
             _HasOrigin = true;
         }
-        int rows = _Int_StrokeRows > 0 ? _Int_StrokeRows : 1;
         Vector3 pos = _Vector3_Origin;
-        pos.y -= (n % rows) * _Float_StrokeGap;
+        pos.y -= (n % _Int_StrokeRows) * _Float_StrokeGap;
         _SpriteRenderer.transform.position = pos;
         // Every other stroke goes the other way.
         _SpriteRenderer.flipX = n % 2 == 1;

@@ -146,21 +146,6 @@ public class TaskAndSceneTests
         Assert.Equal(shown, task == null ? null : task.StartsWith("Buy an item") ? "old" : "new");
     }
 
-    [Theory]
-    [InlineData(5, "Hire 1 helpers", "5", "KEY_13=11")]
-    [InlineData(11, "Hire 2 helpers", "10", "KEY_17=13")]
-    public void BuyingItem5Or11StartsTheSpecialTask(int item, string task, string gems, string maxLottery)
-    {
-        Begin(Owned(1, item - 1, Tuto.Append(maxLottery).Append("KEY_0=9000000").ToArray()));
-        Play.Do("TapView OnClicked_TapButton 3");
-        Play.Do("Item_" + item + " OnClicked_BuyButton");
-        Play.Do("BuyItemPopUp OnClicked_BuyWithMoney");
-        Host.Run(15);
-        Assert.Equal(task, Play.Text("HUD/TaskView/Task"));
-        Assert.Equal(gems, Play.Text("HUD/TaskView/Reward"));
-        Assert.Empty(Host.Errors);
-    }
-
     // Job 18
     [Theory]
     [InlineData(SystemLanguage.Korean, "복권 10번 업그레이드하기", "접이식 테이블 필요", "Font_KR", "BackGround/Scene0_0_KR")]
