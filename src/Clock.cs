@@ -116,12 +116,12 @@ public class Clock : MonoBehaviour
 
     /// <summary>
     /// The machine's clock stands in for the time server, which cannot be reached without the
-    /// network.
+    /// network; a failed clock keeps the machine's time.
     /// </summary>
     void TakeServerTime()
     {
         _IsFail = Application.internetReachability == NetworkReachability.NotReachable;
-        _Double_ServerTime = _IsFail ? 0 : DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        _Double_ServerTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         _Float_InitTime = Time.time;
         _IsTimeSet = true;
     }

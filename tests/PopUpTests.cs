@@ -227,6 +227,10 @@ public class PopUpTests
             Assert.Equal(L("NOTI_T0"), Play.Text("PopUps/Notice/Title"));
             Assert.Equal(0, gm.GetMoney());
             Assert.False(AdReady());
+            // The failed clock still keeps the machine's time for the next run.
+            Host.Pause(true);
+            Assert.InRange(double.Parse(PlayerPrefs.GetString("LAST_TIME"), CultureInfo.InvariantCulture),
+                DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60);
         }
         finally
         {

@@ -32,6 +32,7 @@ public class StartTests
         string save = Play.NewSave();
         PlayerPrefs.FilePath = save;
         PlayerPrefs.SetInt("KEY_10", 1);
+        PlayerPrefs.SetString("KEY_0", "500");
         foreach (int item in items)
         {
             PlayerPrefs.SetInt("KEY_2" + item, 1);
@@ -39,11 +40,12 @@ public class StartTests
         PlayerPrefs.Save();
 
         Play.Start(save);
-        Host.Frame();
+        Play.Do("GameManager OnClickedScratchButton");
         GameManager gm = Play.Game();
 
         Assert.Equal(scene, gm._Int_SceneNum);
         Assert.Equal(lottery, gm.GetCurrentLotteryIndex());
+        Assert.Equal(500, gm.GetMoney());
         Assert.Empty(Host.Errors);
     }
 

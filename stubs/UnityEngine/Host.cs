@@ -102,7 +102,7 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame: Start, FixedUpdate, Update, coroutines and animation events, then a
-        /// requested scene change.
+        /// requested scene change and that scene's first frame, before anything else reaches it.
         /// </summary>
         public static void Frame()
         {
@@ -138,6 +138,7 @@ namespace UnityEngine
             if (_PendingScene >= 0)
             {
                 LoadScene(_PendingScene);
+                Frame();
             }
         }
 
