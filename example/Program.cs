@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The start: builds scene 0 and runs the frame loop. Each typed line stands in for a tap:
-/// `object method [args]` sends that handler to the named object, `wait seconds` runs the game,
+/// `object method [args]` taps a button on screen that sends that handler to the named object, `wait seconds` runs the game,
 /// `show` prints every visible text. End of input pauses the game (it saves) and quits.
 /// </summary>
 public static class Program
@@ -71,47 +71,17 @@ public static class Program
 
     static string Tap(string objectName, string method, string[] args)
     {
-        GameObject target = GameObject.Find(objectName) ?? Resources.FindObjectsOfTypeAll<GameObject>().FirstOrDefault(go => go.name == objectName);
-        if (target == null)
+        try
         {
-            return "no object " + objectName;
-        }
-        if (!SceneBuilder.CanTap(target, method))
-        {
-            return "not tappable now: " + objectName + " " + method;
-        }
-        if (method == "SetActive")
-        {
-            target.SetActive(args[0] == "1" || args[0] == "true");
-            return "> " + objectName + " " + method;
-        }
-        foreach (MonoBehaviour script in target.GetComponentsInChildren<MonoBehaviour>(true).Where(s => s.gameObject == target))
-        {
-            MethodInfo m = script.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
-            if (m == null)
+            if (!SceneBuilder.Click(objectName, method, args))
             {
-                continue;
+                return "not tappable now: " + objectName + " " + method;
             }
-            object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-            try
-            {
-                m.Invoke(script, values);
-            }
-            catch (TargetInvocationException e)
-            {
-                return "error: " + e.InnerException;
-            }
-            return "> " + objectName + " " + method + (args.Length > 0 ? " " + string.Join(" ", args) : "");
         }
-        return "no handler " + method + " on " + objectName;
-    }
-
-    static object Convert(string value, Type type)
-    {
-        if (type == typeof(bool))
+        catch (TargetInvocationException e)
         {
-            return value == "1" || value == "true";
+            return "error: " + e.InnerException;
         }
-        return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        return "> " + objectName + " " + method + (args.Length > 0 ? " " + string.Join(" ", args) : "");
     }
 }

@@ -18,8 +18,8 @@ public static class SceneBuilder
     static PartTimeInfo[] _PartTimes;
     static LuckyCatEventInfo[] _LuckyCats;
     static string _Language;
-    static readonly System.Collections.Generic.List<(GameObject button, GameObject target, string method)> _Wires =
-        new System.Collections.Generic.List<(GameObject, GameObject, string)>();
+    static readonly System.Collections.Generic.List<(GameObject button, UnityEngine.Object target, string method, object[] args)> _Wires =
+        new System.Collections.Generic.List<(GameObject, UnityEngine.Object, string, object[])>();
 
     /// <summary>
     /// Registers the three scenes with the engine's SceneManager, reading the data from dataDir.
@@ -103,26 +103,55 @@ public static class SceneBuilder
     }
 
     /// <summary>
-    /// Notes that the button calls that handler on the target, as its click event would.
+    /// Adds a listener to the button's click event, as the scene's inspector does: that handler
+    /// on the target, with those arguments.
     /// </summary>
-    static void Wire(Component button, Component target, string method)
+    static void Wire(Component button, UnityEngine.Object target, string method, params object[] args)
     {
-        _Wires.Add((button.gameObject, target.gameObject, method));
+        _Wires.Add((button.gameObject, target, method, args));
     }
 
     /// <summary>
-    /// A handler that buttons are wired to can be tapped only through one that is on screen and
-    /// interactable, and not under its cell's cover (a shown cover takes the taps of a locked cell).
+    /// Taps the first button that has this handler, with these arguments, among its listeners
+    /// and that a player could tap: on screen, interactable and not under its cell's cover (a
+    /// shown cover takes the taps of a locked cell). Its click event calls each of its listeners
+    /// in order. False when no such button is there.
     /// </summary>
-    public static bool CanTap(GameObject target, string method)
+    public static bool Click(string objectName, string method, string[] args)
     {
-        var wires = _Wires.Where(w => w.target == target && w.method == method).ToArray();
-        return wires.Length == 0 || wires.Any(w => w.button.activeInHierarchy && !Covered(w.button.transform.parent) && (w.button.GetComponent<Button>() == null || w.button.GetComponent<Button>().interactable));
+        GameObject button = _Wires.Where(w => w.target.name == objectName && w.method == method && w.args.Length == args.Length
+                && w.args.Select((a, i) => a.Equals(Convert(args[i], a.GetType()))).All(same => same))
+            .Select(w => w.button)
+            .FirstOrDefault(b => b.activeInHierarchy && !Covered(b.transform.parent) && (b.GetComponent<Button>() == null || b.GetComponent<Button>().interactable));
+        if (button == null)
+        {
+            return false;
+        }
+        foreach (var w in _Wires.Where(w => w.button == button).ToArray())
+        {
+            w.target.GetType().GetMethods().First(m => m.Name == w.method && m.GetParameters().Length == w.args.Length).Invoke(w.target, w.args);
+        }
+        return true;
+    }
+
+    static object Convert(string value, Type type)
+    {
+        if (type == typeof(bool))
+        {
+            return value == "1" || value == "true";
+        }
+        return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     static bool Covered(Transform cell)
     {
         return cell != null && Enumerable.Range(0, cell.childCount).Any(i => cell.GetChild(i).gameObject.name == "Cover" && cell.GetChild(i).gameObject.activeSelf);
+    }
+
+    // A text of the language table's English column, as an inspector value.
+    static string English(string key)
+    {
+        return _Language.Split('\n').Select(line => line.Split('\t')).First(cells => cells[0] == key)[1].Trim();
     }
 
     static Sprite Art(string name)
@@ -303,6 +332,7 @@ public static class SceneBuilder
         motion._Arr_Color = new[] { new Color(1, 0.9f, 0.6f), new Color(0.7f, 0.9f, 1), new Color(0.8f, 1, 0.7f), new Color(1, 0.7f, 0.8f) };
         motion._Image_Ticket = lottery._Image_Ticket;
         gm._ScratchMotion = motion;
+        Wire(Btn("ScratchButton", ticketArea, out _), gm, "OnClickedScratchButton");
 
         gm._CoinAnimation = BuildCoins(root, gm, moneyBag, gemBag);
 
@@ -362,6 +392,7 @@ public static class SceneBuilder
         notice._SoundControl = gm._SoundControl;
         notice._Text_Title = Label("Title", notice.transform);
         notice._Text_Description = Label("Description", notice.transform);
+        Wire(Btn("OK", notice.transform, out _), notice, "OnClicked_OKButton");
 
         NoticeView_Reward rewardNotice = Make<NoticeView_Reward>("RewardNotice", popups, false);
         rewardNotice._LanguageControl = language;
@@ -371,15 +402,22 @@ public static class SceneBuilder
         rewardNotice._Image_Icon = Pic("Icon", rewardNotice.transform);
         rewardNotice._Sprite_Gem = Art("UI/Gem");
         rewardNotice._SPrite_Coin = Art("UI/Coin");
+        Wire(Btn("OK", rewardNotice.transform, out _), rewardNotice, "OnClicked_OKButton");
 
         ShopControl shop = Make<ShopControl>("ShopControl", root);
         shop._GameManager = gm;
         shop._Int_Gem = 100;
+        shop._NoticeView_Reward = rewardNotice;
         NoticeView_YorN yesNo = Make<NoticeView_YorN>("NoticeYorN", popups, false);
         yesNo._GameManager = gm;
         yesNo._ShopControl = shop;
         yesNo._Text_Title = Label("Title", yesNo.transform);
         yesNo._Text_Desc = Label("Description", yesNo.transform);
+        Wire(Btn("Yes", yesNo.transform, out _), yesNo, "OnClicked_BtnYES");
+        Wire(Btn("No", yesNo.transform, out _), yesNo, "OnClicked_BtnNO");
+        Button gemShop = Btn("GemShopButton", hud, out _);
+        Wire(gemShop, yesNo, "InitWithIndex", 0);
+        Wire(gemShop, yesNo, "Show");
 
         ADControl ad = Make<ADControl>("ADControl", root);
         ad._GameManager = gm;
@@ -397,6 +435,13 @@ public static class SceneBuilder
         luckyCat._Float_TextAnimDuration = 1;
         luckyCat._Arr_LuckyCatEventInfo = _LuckyCats;
         ad._PopUpView_LuckyCat = luckyCat;
+        Wire(luckyCat._Text_No, luckyCat, "OnClicked_NoButton");
+        Wire(luckyCat._Text_Yes, luckyCat, "OnClicked_YesButton");
+        // The cat that the scene shows, one for each event.
+        for (int i = 0; i < _LuckyCats.Length; i++)
+        {
+            Wire(Btn("Cat_" + i, hud, out _), luckyCat, "InitLuckyCatEvent", i);
+        }
 
         PopUpVIew_OffLineIncome offline = Make<PopUpVIew_OffLineIncome>("OfflineIncome", popups, false);
         offline._GameManager = gm;
@@ -407,6 +452,8 @@ public static class SceneBuilder
         offline._Text_No = Label("No", offline.transform);
         offline._Text_Yes = Label("Yes", offline.transform);
         ad._PopUpView_OffLineIncome = offline;
+        Wire(offline._Text_No, offline, "OnClicked_NoButton");
+        Wire(offline._Text_Yes, offline, "OnClicked_YesButton");
         gm._PupUpView_OffLine = offline;
 
         Clock clock = Make<Clock>("Clock", root);
@@ -420,11 +467,17 @@ public static class SceneBuilder
         FreeCoinBtn freeCoin = Make<FreeCoinBtn>("FreeCoinButton", hud);
         freeCoin._Clock = clock;
         freeCoin._Animator = freeCoin.gameObject.AddComponent<Animator>();
+        Wire(freeCoin, gm, "OnClickedAddCoinButton");
+        Wire(Btn("SettingButton", hud, out _), gm, "OnCLickedSettingButton");
+        Wire(Btn("RotatingPlateButton", hud, out _), gm, "OnClickedRotatingPlateButton");
 
-        gm._PopUpView = BuildPopUpView(popups, gm, ad, notice, yesNo);
+        CreditViewControl credit = Make<CreditViewControl>("CreditView", popups, false);
+        Wire(Btn("Close", credit.transform, out _), credit, "ButtonAction_CloseView");
+        gm._PopUpView = BuildPopUpView(popups, gm, ad, notice, yesNo, credit);
 
         TutorialView tutorial = Make<TutorialView>("Tutorial", popups, false);
         Label("Text", tutorial.transform, "Tap the ticket to scratch it!");
+        Wire(Btn("Close", tutorial.transform, out _), tutorial, "OnClicked_Close");
         gm._TutorialView = tutorial;
 
         TaskControl task = Make<TaskControl>("TaskControl", root);
@@ -449,8 +502,7 @@ public static class SceneBuilder
         getItem._Image_Cover = cover;
 
         gm._RotatingPlateView = BuildRotatingPlate(popups);
-        Make<CreditViewControl>("CreditView", popups);
-        BuildAchievements(popups, gm);
+        BuildAchievements(popups, hud, gm);
     }
 
     static SoundControl BuildSound(Transform root)
@@ -519,7 +571,7 @@ public static class SceneBuilder
         return coins;
     }
 
-    static PopUpView BuildPopUpView(Transform popups, GameManager gm, ADControl ad, NoticeView notice, NoticeView_YorN yesNo)
+    static PopUpView BuildPopUpView(Transform popups, GameManager gm, ADControl ad, NoticeView notice, NoticeView_YorN yesNo, CreditViewControl credit)
     {
         PopUpView view = Make<PopUpView>("PopUpView", popups);
         view._GameManager = gm;
@@ -530,8 +582,18 @@ public static class SceneBuilder
         view._Text_BGM = Label("BGM", view._Gobj_SettingView.transform);
         view._Text_SFX = Label("SFX", view._Gobj_SettingView.transform);
         view._Text_Noti = Label("Notification", view._Gobj_SettingView.transform);
+        Transform setting = view._Gobj_SettingView.transform;
+        Wire(view._Text_BGM, view, "OnClicked_BGM");
+        Wire(view._Text_SFX, view, "OnClicked_SFX");
+        Wire(view._Text_Noti, view, "OnClicked_Noti");
+        Wire(Btn("Reset", setting, out _), view, "OnClicked_Reset");
+        Wire(Btn("Quit", setting, out _), view, "OnClicked_Quit");
+        Wire(Btn("Credit", setting, out _), credit.gameObject, "SetActive", true);
+        Wire(Btn("Close", setting, out _), view, "CloseView");
         view._Gobj_FreeCoinView = Make("FreeCoinView", view.transform, false);
         view._Text_FreeCoin = Label("FreeCoin", view._Gobj_FreeCoinView.transform);
+        Wire(Btn("WatchAd", view._Gobj_FreeCoinView.transform, out _), view, "OnClicked_WatchAd");
+        Wire(Btn("Close", view._Gobj_FreeCoinView.transform, out _), view, "CloseView");
         return view;
     }
 
@@ -601,6 +663,7 @@ public static class SceneBuilder
         view._Btn_BuyGem = Btn("BuyGem", view.transform, out _);
         Wire(view._Btn_BuyMoney, view, "OnClicked_BuyWithMoney");
         Wire(view._Btn_BuyGem, view, "OnClicked_BuyWithCrystal");
+        Wire(Btn("Close", view.transform, out _), view, "OnClicked_CloseButton");
         view._Arr_StatsSprite = Arts("UI/Stat_", 5);
         view._Arr_StatsColor = new[] { new Color(0.3f, 0.5f, 1), new Color(0.3f, 1, 0.3f), new Color(1, 0.6f, 0.8f), new Color(1, 0.8f, 0.2f), new Color(1, 0.3f, 0.3f) };
         view._Arr_StatsPanel = Enumerable.Range(0, 5).Select(i => Make("Stat_" + i, view.transform, false)).ToArray();
@@ -622,7 +685,9 @@ public static class SceneBuilder
             view._Arr_TapButton[i] = Pic("TabButton_" + i, hud).gameObject;
             view._Arr_TapButton[i].transform.position = new Vector3(-8 + i * 4, -9, 0);
             view._Arr_Alert[i] = Pic("Alert", view._Arr_TapButton[i].transform, false).gameObject;
+            Wire(view._Arr_TapButton[i].transform, view, "OnClicked_TapButton", i);
         }
+        Wire(Btn("Close", view.transform, out _), view, "OnClicked_Close");
         var taps = new Tap[5];
         for (int i = 0; i < 5; i++)
         {
@@ -779,18 +844,23 @@ public static class SceneBuilder
         return view;
     }
 
-    static void BuildAchievements(Transform popups, GameManager gm)
+    static void BuildAchievements(Transform popups, Transform hud, GameManager gm)
     {
         GameObject view = Make("AchieveView", popups, false);
         view.AddComponent<AchieveControl>();
         Tap tap = view.AddComponent<Tap>();
+        Button open = Btn("AchieveButton", hud, out _);
+        Wire(open, view, "SetActive", true);
+        Wire(open, tap, "InitCell");
+        Wire(Btn("Close", view.transform, out _), view, "SetActive", false);
         tap._Arr_Cell = Enumerable.Range(0, 45).Select(i =>
         {
             Cell_Achieve cell = Make<Cell_Achieve>("Achieve_" + (i + 1), view.transform);
             cell._GameManager = gm;
-            cell._Text_Name = Label("Name", cell.transform);
+            cell._Text_Name = Label("Name", cell.transform, English("ITEM_" + (i + 1)));
             cell._Btn_Reward = Btn("Reward", cell.transform, out _);
-            cell._Text_Requirement = Label("Requirement", cell.transform);
+            Wire(cell._Btn_Reward, cell, "OnClicked_RewardButton");
+            cell._Text_Requirement = Label("Requirement", cell.transform, "Locked");
             cell._Image_BG = Pic("Back", cell.transform);
             cell._Image_IconBack = Pic("IconBack", cell.transform);
             cell._Image_Icon = Pic("Icon", cell.transform);

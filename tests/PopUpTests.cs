@@ -114,43 +114,50 @@ public class PopUpTests
     public void GemShopYesAsksTheStoreWhichAnswersUnpaid()
     {
         Play.Start();
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            Play.Do("NoticeYorN InitWithIndex 0");
-            Play.Do("NoticeYorN Show");
-            Assert.Equal(L("NOTI_YN_D0"), Play.Text("PopUps/NoticeYorN/Description"));
-            Play.Do("NoticeYorN OnClicked_BtnYES");
-            Play.Do("NoticeYorN Show");
-            Play.Do("NoticeYorN OnClicked_BtnNO");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Contains("ShopControl: purchase not paid", output.ToString());
-        Assert.Contains("ShopControl: purchase cancelled", output.ToString());
+        Play.Do("NoticeYorN InitWithIndex 0");
+        Assert.Equal(L("NOTI_YN_D0"), Play.Text("PopUps/NoticeYorN/Description"));
+        Play.Do("NoticeYorN OnClicked_BtnYES");
         Assert.Equal("0", Play.Text("HUD/Gem"));
         Assert.Null(Play.Text("PopUps/NoticeYorN/Description"));
+        Assert.Null(Play.Text("PopUps/RewardNotice/Description"));
+
+        // A paid answer, which only a test sets, grants the gems with the reward notice.
+        UnityEngine.Object.FindObjectOfType<ShopControl>()._IsPaid = true;
+        Play.Do("NoticeYorN InitWithIndex 0");
+        Play.Do("NoticeYorN OnClicked_BtnYES");
+        Assert.Equal("100", Play.Text("HUD/Gem"));
+        Assert.Equal("100GEM GET !!", Play.Text("PopUps/RewardNotice/Description"));
+        Play.Do("RewardNotice OnClicked_OKButton");
+        Assert.Null(Play.Text("PopUps/RewardNotice/Description"));
     }
 
     [Fact]
     public void NoticesShowTheirTextsAndRewardNoticesTheAmount()
     {
-        Play.Start();
+        GameManager gm = Play.Start();
         Play.Do("Tutorial OnClicked_Close");
         Assert.Null(Play.Text("PopUps/Tutorial/Text"));
-        Play.Do("Notice ShowNoticeViewWithIndex 5");
+        gm._TapView._NoticeView.ShowNoticeViewWithIndex(5);
         Assert.Equal(L("NOTI_T5") + "|" + L("NOTI_D5"), Play.Text("PopUps/Notice/Title") + "|" + Play.Text("PopUps/Notice/Description"));
         Play.Do("Notice OnClicked_OKButton");
         Assert.Null(Play.Text("PopUps/Notice/Title"));
-        Play.Do("RewardNotice ShowReward_Gem 30");
-        Assert.Equal("30GEM GET !!", Play.Text("PopUps/RewardNotice/Description"));
-        Play.Do("RewardNotice ShowResard_Coin 12345");
+        UnityEngine.Object.FindObjectOfType<ShopControl>()._NoticeView_Reward.ShowResard_Coin(12345);
         Assert.Equal(M(12345) + "GET !!", Play.Text("PopUps/RewardNotice/Description"));
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TypedLinesReachOnlyTheButtonsOnScreen()
+    {
+        GameManager gm = Play.Start(Away(1000));
+        Play.Do("Clock OnClicked_OfflineIncome");
+        Play.Do("OfflineIncome OnClicked_NoButton");
+        double money = gm.GetMoney();
+        Assert.StartsWith("not tappable", Play.Do("OfflineIncome OnClicked_NoButton"));
+        Assert.StartsWith("not tappable", Play.Do("GameManager AddCrystal 500"));
+        Assert.StartsWith("not tappable", Play.Do("RewardButton SetActive 1"));
+        Assert.Equal(money, gm.GetMoney());
+        Assert.Equal("0", Play.Text("HUD/Gem"));
     }
 
     [Theory]
@@ -242,8 +249,10 @@ public class PopUpTests
     public void FreeCoinAdIsRefusedUntilItsWaitHasPassed()
     {
         GameManager gm = Play.Start();
+        Play.Do("GameManager OnClickedAddCoinButton");
         Play.Do("PopUpView OnClicked_WatchAd");
         double money = gm.GetMoney();
+        Play.Do("GameManager OnClickedAddCoinButton");
         Play.Do("PopUpView OnClicked_WatchAd");
         Assert.Equal(L("NOTI_T0"), Play.Text("PopUps/Notice/Title"));
         Assert.Equal(money, gm.GetMoney());
@@ -258,6 +267,7 @@ public class PopUpTests
     {
         LocalNotificationManager._List_Notification.Clear();
         Play.Start(Away(0, -1, helper));
+        Play.Do("GameManager OnCLickedSettingButton");
         if (noti == 0)
         {
             Play.Do("PopUpView OnClicked_Noti");
@@ -278,7 +288,7 @@ public class PopUpTests
         PlayerPrefs.SetString("KEY_0", "5000");
         PlayerPrefs.Save();
         Play.Start(save);
-        Host.Frame();
+        Play.Do("GameManager OnCLickedSettingButton");
         Play.Do("PopUpView OnClicked_Reset");
         Play.Do("NoticeYorN OnClicked_BtnYES");
         Host.Run(3);

@@ -122,7 +122,8 @@ public class ScratchTests
     {
         string save = Play.NewSave();
         Play.Start(save);
-        Play.Do("GameManager StartBuf 1 false");
+        Play.Do("LuckyCat InitLuckyCatEvent 3");       // the cat's event 3 gives auto scratch
+        Play.Do("LuckyCat OnClicked_NoButton");
         Play.Do("wait 5.5");
         int left = Seconds(Play.Text(AutoTimer));
         Assert.InRange(left, 24, 26);
@@ -223,7 +224,8 @@ public class ScratchTests
     public void CatScratchIgnoresTapsScratchesWithThePawAndGivesBackTheSpoon()
     {
         GameManager gm = Play.Start();
-        Play.Do("GameManager StartBuf 0 false");
+        Play.Do("LuckyCat InitLuckyCatEvent 2");       // event 2 gives cat scratch
+        Play.Do("LuckyCat OnClicked_NoButton");
         for (int i = 0; i < 20; i++)
         {
             Play.Do(Tap);
@@ -239,14 +241,12 @@ public class ScratchTests
     }
 
     [Theory]
-    [InlineData("0 true", "CatScratch", 60)]
-    [InlineData("1 false", "AutoScratch", 30)]
-    [InlineData("2 true", "DoubleIncome", 120)]
-    [InlineData("3 false", "DoubleIncome", 360)]
-    public void StartBufAddsThatBuffsTime(string args, string buff, int seconds)
+    [InlineData(0, true, "CatScratch", 60)]
+    [InlineData(2, true, "DoubleIncome", 120)]
+    [InlineData(3, false, "DoubleIncome", 360)]
+    public void StartBufAddsThatBuffsTime(int index, bool isDouble, string buff, int seconds)
     {
-        Play.Start();
-        Play.Do("GameManager StartBuf " + args);
+        Play.Start().StartBuf(index, isDouble);
         Play.Do("wait 1.2");
         Assert.Equal(seconds - 1 + "s", Play.Text("HUD/BuffManager/" + buff + "/Timer"));
     }

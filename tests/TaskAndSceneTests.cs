@@ -214,7 +214,8 @@ public class TaskAndSceneTests
         GameManager gm = Play.Game();
         Assert.Equal(2, gm._Int_SceneNum);
         Play.Do("AchieveView SetActive 1");
-        Play.Do("AchieveView InitCell");
+        Assert.NotNull(Play.Text("PopUps/AchieveView/Achieve_1/Name"));
+        Assert.Equal("Locked", Play.Text("PopUps/AchieveView/Achieve_2/Requirement"));
         Assert.Equal("UI/ItemBack_1 UI/ItemBack_2", Part<Cell_Achieve>("Achieve_1")._Image_BG.sprite.name + " " + Part<Cell_Achieve>("Achieve_2")._Image_BG.sprite.name);
         Play.Do("TapView OnClicked_TapButton 3");
         ItemSection moon = Part<ItemSection>("MoonSection");
@@ -248,6 +249,7 @@ public class TaskAndSceneTests
         for (int i = 0; i < 8; i++) Play.Do("GameManager OnClickedScratchButton");
         Assert.Equal(gm.GetMoney() / 1e18, SocialControl._Dic_Leaderboard["LEADERBOARD_ID_TOTAL"], 6);
         Assert.Equal("CoinAppear,CoinGet", Heard(3, sound._Ads_CoinAppear, sound._Ads_CoinGet));
+        Play.Do("GameManager OnCLickedSettingButton");
         Play.Do("PopUpView OnClicked_Reset");
         Play.Do("NoticeYorN OnClicked_BtnYES");
         Assert.Null(SocialControl._Str_CloudSave);
@@ -284,6 +286,9 @@ public class TaskAndSceneTests
         stopper.transform.position = Vector3.zero;
         Host.Frame();
         Assert.False(stopper.isStay);
+        Play.Do("GameManager OnCLickedSettingButton");
+        Play.Do("CreditView SetActive 1");
+        Assert.True(Part<CreditViewControl>("CreditView").gameObject.activeSelf);
         Play.Do("CreditView ButtonAction_CloseView");
         Assert.False(Part<CreditViewControl>("CreditView").gameObject.activeSelf);
         Assert.Empty(Host.Errors);
