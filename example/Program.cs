@@ -35,7 +35,7 @@ public static class Program
     public static string Execute(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#"))
+        if (words.Length == 0)
         {
             return "";
         }

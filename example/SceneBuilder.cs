@@ -497,7 +497,7 @@ public static class SceneBuilder
         gm._TapView = BuildTapView(root, hud, gm, notice, getItem, getFriend, buyItem, scene);
 
         Image cover = Pic("Cover", popups, false);
-        cover.color = new Color(0, 0, 0, scene == 0 && Util._LASTSCENE == -1 ? 0 : 1);
+        cover.color = new Color(0, 0, 0, 1);
         gm._Image_Cover = cover;
         getItem._Image_Cover = cover;
 

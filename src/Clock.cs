@@ -31,12 +31,6 @@ public class Clock : MonoBehaviour
         Instance = this;
     }
 
-    void Update()
-    {
-        // Writes a save that SaveManager's limit held back.
-        SaveManager.Flush();
-    }
-
     /// <summary>
     /// Saves the time on pause so the next run can measure the time away; measures it again on
     /// resume.

@@ -34,7 +34,7 @@ public class LanguageControl : MonoBehaviour
             LoadTable();
         }
         string[] texts;
-        if (_Dic_Text != null && _Dic_Text.TryGetValue(key, out texts))
+        if (_Dic_Text.TryGetValue(key, out texts))
         {
             // A missing Korean text falls back to English.
             if (_Int_LanguageIndex < texts.Length && texts[_Int_LanguageIndex].Length > 0)
@@ -59,10 +59,7 @@ public class LanguageControl : MonoBehaviour
     /// </summary>
     public void SetLanguageToTextComp(Text text, int n)
     {
-        if (_Arr_Font != null && _Int_LanguageIndex < _Arr_Font.Length && _Arr_Font[_Int_LanguageIndex] != null)
-        {
-            text.font = _Arr_Font[_Int_LanguageIndex];
-        }
+        text.font = _Arr_Font[_Int_LanguageIndex];
     }
 
     public void SetLanguageToTextComp_1(Text text, int n)
@@ -73,10 +70,6 @@ public class LanguageControl : MonoBehaviour
     void LoadTable()
     {
         // Read on first use, once the scene has set the table.
-        if (_TextAsset_Language == null)
-        {
-            return;
-        }
         _Dic_Text = new Dictionary<string, string[]>();
         string[] lines = _TextAsset_Language.text.Split('\n');
         for (int i = 0; i < lines.Length; i++)

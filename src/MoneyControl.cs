@@ -19,12 +19,7 @@ public class MoneyControl : MonoBehaviour
 
     public void Load()
     {
-        double money;
-        if (!double.TryParse(PlayerPrefs.GetString(_KEY_MONEY, "0"), NumberStyles.Float, CultureInfo.InvariantCulture, out money))
-        {
-            money = 0;
-        }
-        _Double_Money = money;
+        _Double_Money = double.Parse(PlayerPrefs.GetString(_KEY_MONEY, "0"), CultureInfo.InvariantCulture);
         _Int_Gem = PlayerPrefs.GetInt(_KEY_GEM, 0);
         Show();
     }

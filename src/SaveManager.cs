@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Writes PlayerPrefs to disk. SaveImd writes now; Save writes at most once every few seconds,
-/// and a save held back by that limit is written by the next write after the window.
+/// Writes PlayerPrefs to disk. SaveImd writes now; Save writes when a few seconds have passed
+/// since the last write (what it holds back goes with the next write, or the pause at exit).
 /// </summary>
 public static class SaveManager
 {
@@ -10,30 +10,19 @@ public static class SaveManager
 
     static float _Float_LastSaveTime;
     static bool _HasSaved = false;
-    static bool _IsDirty = false;
 
     public static void Save()
     {
-        _IsDirty = true;
-        Flush();
+        if (!_HasSaved || Time.time - _Float_LastSaveTime >= _Float_Interval)
+        {
+            SaveImd();
+        }
     }
 
     public static void SaveImd()
     {
         PlayerPrefs.Save();
-        _IsDirty = false;
         _HasSaved = true;
         _Float_LastSaveTime = Time.time;
-    }
-
-    /// <summary>
-    /// Writes a held-back save once the window has passed; Clock calls it every frame.
-    /// </summary>
-    public static void Flush()
-    {
-        if (_IsDirty && (!_HasSaved || Time.time - _Float_LastSaveTime >= _Float_Interval))
-        {
-            SaveImd();
-        }
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// One scratch stroke over the ticket: the spoon's sprite (or the cat's paw while the cat scratch
-/// runs), shown for a moment at a row that moves with the stroke count.
+/// runs), shown for a moment.
 /// </summary>
 public class ScratchMotion : MonoBehaviour
 {
@@ -14,12 +14,8 @@ public class ScratchMotion : MonoBehaviour
     public Color[] _Arr_Color;
     public Image _Image_Ticket;
     public float _Float_ShowTime = 0.2f;
-    public float _Float_StrokeGap = 0.3f;
-    public int _Int_StrokeRows = 4;
 
     private Sprite _Sprite_Spoon;
-    private Vector3 _Vector3_Origin;
-    private bool _HasOrigin = false;
 
     public void InitWithIndex(int spoonIndex)
     {
@@ -42,34 +38,20 @@ public class ScratchMotion : MonoBehaviour
     /// </summary>
     public void ShowScratchMotion(int n)
     {
-        ShowStroke(_Sprite_Spoon, n);
+        ShowStroke(_Sprite_Spoon);
     }
 
     public void ShowCatScratchMotion(int n)
     {
-        ShowStroke(_Sprite_CatPaw, n);
+        ShowStroke(_Sprite_CatPaw);
     }
 
-    void ShowStroke(Sprite sprite, int n)
+    void ShowStroke(Sprite sprite)
     {
-        if (!_HasOrigin)
-        {
-            _Vector3_Origin = _SpriteRenderer.transform.position;
-            _HasOrigin = true;
-        }
-        Vector3 pos = _Vector3_Origin;
-        pos.y -= (n % _Int_StrokeRows) * _Float_StrokeGap;
-        _SpriteRenderer.transform.position = pos;
-        // Every other stroke goes the other way.
-        _SpriteRenderer.flipX = n % 2 == 1;
         _SpriteRenderer.sprite = sprite;
         _SpriteRenderer.enabled = true;
-
-        if (gameObject.activeInHierarchy)
-        {
-            StopAllCoroutines();
-            StartCoroutine(HideStroke());
-        }
+        StopAllCoroutines();
+        StartCoroutine(HideStroke());
     }
 
     IEnumerator HideStroke()

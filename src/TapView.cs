@@ -58,11 +58,7 @@ public class TapView : MonoBehaviour
 
     public void CompleteParttime(int index)
     {
-        if (!_List_Parttime.Contains(index))
-        {
-            _List_Parttime.Add(index);
-        }
-        CheckParttime();
+        AddPartTime(index);
     }
 
     public void RemoveAllParttime()

@@ -16,14 +16,6 @@ public static class Util
     /// </summary>
     public static string GetMoenyString(double money)
     {
-        if (double.IsNaN(money) || double.IsInfinity(money))
-        {
-            return money.ToString();
-        }
-        if (money < 0)
-        {
-            return "-" + GetMoenyString(-money);
-        }
         if (money < 1000)
         {
             return Math.Floor(money).ToString("0");

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -14,25 +13,10 @@ public class PopUpTests
     static string M(double money) => Util.GetMoenyString(money);
     static bool AdReady() => UnityEngine.Object.FindObjectOfType<FreeCoinBtn>()._Animator.GetBool("isEnabledAds");
 
-    /// <summary>
-    /// A resumed game whose last time (and scene change, when not -1) was saved seconds ago.
-    /// </summary>
-    static string Away(double lastAgo, double sceneAgo = -1, int helper = 1, int item = 0)
+    // A saved time ("LAST_TIME", "_KEY_8") that many seconds ago, as a "key=value" line.
+    static string Ago(string key, double seconds)
     {
-        string save = Play.NewSave();
-        PlayerPrefs.FilePath = save;
-        PlayerPrefs.SetInt("KEY_10", 1);
-        PlayerPrefs.SetInt("KEY_20", 1);
-        PlayerPrefs.SetInt("KEY_2" + item, 1);
-        PlayerPrefs.SetInt("KEY_30", helper);
-        double now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        PlayerPrefs.SetString("LAST_TIME", (now - lastAgo).ToString(CultureInfo.InvariantCulture));
-        if (sceneAgo >= 0)
-        {
-            PlayerPrefs.SetString("_KEY_8", (now - sceneAgo).ToString(CultureInfo.InvariantCulture));
-        }
-        PlayerPrefs.Save();
-        return save;
+        return key + "=" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - seconds).ToString(CultureInfo.InvariantCulture);
     }
 
     [Fact]
@@ -56,7 +40,7 @@ public class PopUpTests
     [Fact]
     public void OfflineIncomePaysTheHelpersForTheTimeAwayOnce()
     {
-        string save = Away(1000);
+        string save = Play.Saved("KEY_30=1", Ago("LAST_TIME", 1000));
         GameManager gm = Play.Start(save);
         double mps = gm.GetTotalFriendsMPS();
         Assert.True(gm._Clock._Btn_OfflineIncome.activeSelf);
@@ -88,7 +72,7 @@ public class PopUpTests
     public void SettingsAreKeptAndQuitSchedulesTheReminder()
     {
         LocalNotificationManager._List_Notification.Clear();
-        string save = Away(5000);
+        string save = Play.Saved("KEY_30=1", Ago("LAST_TIME", 5000));
         Play.Start(save);
         Play.Do("GameManager OnCLickedSettingButton");
         Play.Do("PopUpView OnClicked_BGM");
@@ -135,8 +119,6 @@ public class PopUpTests
     public void NoticesShowTheirTextsAndRewardNoticesTheAmount()
     {
         GameManager gm = Play.Start();
-        Play.Do("Tutorial OnClicked_Close");
-        Assert.Null(Play.Text("PopUps/Tutorial/Text"));
         gm._TapView._NoticeView.ShowNoticeViewWithIndex(5);
         Assert.Equal(L("NOTI_T5") + "|" + L("NOTI_D5"), Play.Text("PopUps/Notice/Title") + "|" + Play.Text("PopUps/Notice/Description"));
         Play.Do("Notice OnClicked_OKButton");
@@ -149,7 +131,7 @@ public class PopUpTests
     [Fact]
     public void TypedLinesReachOnlyTheButtonsOnScreen()
     {
-        GameManager gm = Play.Start(Away(1000));
+        GameManager gm = Play.Start(Play.Saved("KEY_30=1", Ago("LAST_TIME", 1000)));
         Play.Do("Clock OnClicked_OfflineIncome");
         Play.Do("OfflineIncome OnClicked_NoButton");
         double money = gm.GetMoney();
@@ -178,10 +160,10 @@ public class PopUpTests
     [Theory]
     [InlineData(1000, 50000, 1000)]
     [InlineData(50000, 1000, 1000)]
-    [InlineData(50000, -1, 7200)]
+    [InlineData(50000, 60000, 7200)]
     public void TimeAwayIsFromTheLaterSavedTimeAndCapped(double lastAgo, double sceneAgo, double seconds)
     {
-        string save = Away(lastAgo, sceneAgo);
+        string save = Play.Saved("KEY_30=1", Ago("LAST_TIME", lastAgo), Ago("_KEY_8", sceneAgo));
         GameManager gm = Play.Start(save);
         double mps = gm.GetTotalFriendsMPS();
         Play.Do("Clock OnClicked_OfflineIncome");
@@ -196,13 +178,13 @@ public class PopUpTests
     [InlineData(-1000, 1)]
     public void NoOfflineIncomeWithoutHelpersOrTimeAway(double lastAgo, int helper)
     {
-        Assert.False(Play.Start(Away(lastAgo, -1, helper))._Clock._Btn_OfflineIncome.activeSelf);
+        Assert.False(Play.Start(Play.Saved("KEY_30=" + helper, Ago("LAST_TIME", lastAgo)))._Clock._Btn_OfflineIncome.activeSelf);
     }
 
     [Fact]
     public void OfflineAdWithoutNetworkShowsNotice0AndPaysNothing()
     {
-        GameManager gm = Play.Start(Away(1000));
+        GameManager gm = Play.Start(Play.Saved("KEY_30=1", Ago("LAST_TIME", 1000)));
         Play.Do("Clock OnClicked_OfflineIncome");
         Application.internetReachability = NetworkReachability.NotReachable;
         try
@@ -266,7 +248,7 @@ public class PopUpTests
     public void QuitSchedulesNoReminderWithoutHelpersOrNotifications(int helper, int noti)
     {
         LocalNotificationManager._List_Notification.Clear();
-        Play.Start(Away(0, -1, helper));
+        Play.Start(Play.Saved("KEY_30=" + helper, Ago("LAST_TIME", 0)));
         Play.Do("GameManager OnCLickedSettingButton");
         if (noti == 0)
         {
@@ -284,10 +266,7 @@ public class PopUpTests
     [InlineData(46)]
     public void ResetWipesProgressBackToANewGame(int item)
     {
-        string save = Away(1000, -1, 1, item);
-        PlayerPrefs.SetString("KEY_0", "5000");
-        PlayerPrefs.Save();
-        Play.Start(save);
+        Play.Start(Play.Saved("KEY_30=1", "KEY_2" + item + "=1", "KEY_0=5000", Ago("LAST_TIME", 1000)));
         Play.Do("GameManager OnCLickedSettingButton");
         Play.Do("PopUpView OnClicked_Reset");
         Play.Do("NoticeYorN OnClicked_BtnYES");

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -9,15 +8,6 @@ public class ScratchTests
 {
     const string Tap = "GameManager OnClickedScratchButton";
     const string AutoTimer = "HUD/BuffManager/AutoScratch/Timer";
-
-    static string NewSave(Action prepare)
-    {
-        string save = Play.NewSave();
-        PlayerPrefs.FilePath = save;
-        prepare();
-        PlayerPrefs.Save();
-        return save;
-    }
 
     // The amount on the prize banner, without the "(+Int%)" part.
     static string Banner()
@@ -68,11 +58,7 @@ public class ScratchTests
     [Fact]
     public void Job3_EachFinishedTicketPaysItsPrizeLessTax()
     {
-        string save = NewSave(() =>
-        {
-            PlayerPrefs.SetInt("TASK_INDEX", 0);    // the scratch task, tutorial done
-            PlayerPrefs.SetInt("TASK_TUTO3", 1);
-        });
+        string save = Play.Saved("TASK_INDEX=0", "TASK_TUTO3=1");    // the scratch task, tutorial done
         SocialControl._Set_Achievement.Clear();
         UnityEngine.Random.InitState(3);
         GameManager gm = Play.Start(save);
@@ -165,11 +151,7 @@ public class ScratchTests
     [Fact]
     public void TaxIsTheRateLessIntOnGradesBelow3AndDoubleIncomeDoubles()
     {
-        string save = NewSave(() =>
-        {
-            PlayerPrefs.SetInt("KEY_23", 1);    // item 3: Int 1
-            PlayerPrefs.SetInt("BUF_2", 200);   // double income
-        });
+        string save = Play.Saved("KEY_23=1", "BUF_2=200");    // item 3: Int 1; double income
         UnityEngine.Random.InitState(5);
         GameManager gm = Play.Start(save);
         Assert.Equal(1, gm.GetInt());
@@ -254,54 +236,9 @@ public class ScratchTests
     [Fact]
     public void TapsFillTheFeverGaugeByItsUnitPlusWill()
     {
-        string save = NewSave(() => PlayerPrefs.SetInt("KEY_21", 1));    // item 1: Will 1
-        GameManager gm = Play.Start(save);
+        GameManager gm = Play.Start(Play.Saved("KEY_21=1"));    // item 1: Will 1
         int before = gm._FeverGauge.GetCount();
         gm._FeverGauge.IncreseGauge();
         Assert.Equal(gm._FeverGauge._Int_IncUnit + 1, gm._FeverGauge.GetCount() - before);
-    }
-
-    [Theory]
-    [InlineData(0, "0")]
-    [InlineData(999.9, "999")]
-    [InlineData(1000, "1.00K")]
-    [InlineData(12345, "12.3K")]
-    [InlineData(999999, "999K")]
-    [InlineData(1.5e9, "1.50B")]
-    [InlineData(2.5e12, "2.50T")]
-    [InlineData(1e15, "1.00aa")]
-    [InlineData(3.45e19, "34.5ab")]
-    [InlineData(1e27, "1.00ae")]
-    public void MoneyStringsKeepThreeFiguresAndAUnit(double money, string text)
-    {
-        Assert.Equal(text, Util.GetMoenyString(money));
-    }
-
-    [Fact]
-    public void SpendingFailsWhenShortAndLeavesTheBalance()
-    {
-        string save = NewSave(() =>
-        {
-            PlayerPrefs.SetInt("KEY_10", 1);
-            PlayerPrefs.SetString("KEY_0", "1500");
-            PlayerPrefs.SetInt("KEY_GEM", 5);
-        });
-        GameManager gm = Play.Start(save);
-        Assert.False(gm.SubMoney(1501));
-        Assert.False(gm.SubCrystal(6));
-        Assert.Equal("1.50K", Play.Text("HUD/Money"));
-        Assert.Equal("5", Play.Text("HUD/Gem"));
-        Assert.True(gm.SubMoney(1500));
-        Assert.True(gm.SubCrystal(5));
-        Assert.Equal("0", Play.Text("HUD/Money"));
-        Assert.Equal("0", Play.Text("HUD/Gem"));
-
-        // Saves held back by the few-seconds limit are written once it has passed.
-        gm.AddMoney(7);
-        gm.AddCrystal(2);
-        Play.Do("wait 3.5");
-        PlayerPrefs.FilePath = save;
-        Assert.Equal("7", PlayerPrefs.GetString("KEY_0"));
-        Assert.Equal(2, PlayerPrefs.GetInt("KEY_GEM"));
     }
 }

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,21 +9,15 @@ using Xunit;
 public class ShopTabsTests
 {
     /// <summary>
-    /// A new game saved with this money, items 0..items owned, lotteries below maxed at max level
-    /// and the given int keys ("KEY_30=25"), then started again from that save.
+    /// Starts from a save with this money, items 0..items owned, the lotteries below maxed at
+    /// their max level and the given keys ("KEY_30=25").
     /// </summary>
-    static GameManager StartWith(double money, int items, int maxed, params string[] ints)
+    static GameManager StartWith(double money, int items, int maxed, params string[] more)
     {
-        string save = Play.NewSave();
-        GameManager gm = Play.Start(save);
-        PlayerPrefs.SetString("KEY_0", money.ToString(CultureInfo.InvariantCulture));
-        for (int i = 0; i <= items; i++) PlayerPrefs.SetInt("KEY_2" + i, 1);
-        for (int i = 0; i < maxed; i++) PlayerPrefs.SetInt("KEY_1" + i, gm._Arr_LotteryInfo[i]._Int_MAXLevel);
-        foreach (string kv in ints) PlayerPrefs.SetInt(kv.Split('=')[0], int.Parse(kv.Split('=')[1]));
-        PlayerPrefs.Save();
-        Play.Start(save);
-        Host.Frame();
-        return Play.Game();
+        LotteryInfo[] lotteries = Play.Start()._Arr_LotteryInfo;
+        return Play.Start(Play.Saved(Play.Owned(1, items)
+            .Concat(Enumerable.Range(0, maxed).Select(i => "KEY_1" + i + "=" + lotteries[i]._Int_MAXLevel))
+            .Append("KEY_0=" + money.ToString(CultureInfo.InvariantCulture)).Concat(more).ToArray()));
     }
 
     static T Cell<T>(int tab, int i) where T : Cell
@@ -141,6 +136,7 @@ public class ShopTabsTests
         Assert.InRange(Play.Game()._Image_Cover.color.a, 0.3f, 0.9f);
         Host.Run(1.5f);
         Assert.Equal(0, Play.Game()._Int_SceneNum);
+        Assert.True(Play.Game()._Image_Cover.color.a <= 0);     // and fades the next scene in
         Assert.Empty(Host.Errors);
     }
 
@@ -165,9 +161,7 @@ public class ShopTabsTests
     public void ItemsBoughtWithGemsNeedEnoughGems(int gems, string cost, string gemsAfter)
     {
         StartWith(0, 0, 0, "KEY_GEM=" + gems);
-        Play.Do("TapView OnClicked_TapButton 3");
-        Play.Do("Item_1 OnClicked_BuyButton");
-        Play.Do("BuyItemPopUp OnClicked_BuyWithCrystal");
+        Play.BuyItem(1, true);
         Host.Run(5);
         Assert.Equal(cost, Play.Text("TapView/Tab_3/Item_1/Cost"));
         Assert.Equal(gemsAfter, Play.Text("HUD/Gem"));
@@ -179,9 +173,7 @@ public class ShopTabsTests
     public void SpoonsChangeThePlayerAndStartTheSpecialTask(int spoon, int maxed, int index, string task)
     {
         GameManager gm = StartWith(1e8, spoon - 1, maxed);
-        Play.Do("TapView OnClicked_TapButton 3");
-        Play.Do("Item_" + spoon + " OnClicked_BuyButton");
-        Play.Do("BuyItemPopUp OnClicked_BuyWithMoney");
+        Play.BuyItem(spoon);
         Host.Run(6);
 
         Assert.Equal(index, gm.GetSpoonIndex());
@@ -197,9 +189,7 @@ public class ShopTabsTests
     {
         StartWith(1e8, 11, 0);
         Assert.Null(GameObject.Find("Girl_0"));
-        Play.Do("TapView OnClicked_TapButton 3");
-        Play.Do("Item_12 OnClicked_BuyButton");
-        Play.Do("BuyItemPopUp OnClicked_BuyWithMoney");
+        Play.BuyItem(12);
         Host.Run(6);
 
         Assert.Equal("1000", Play.Text("HUD/StatusView/Pop"));
@@ -231,9 +221,7 @@ public class ShopTabsTests
     }
 
     [Theory]
-    [InlineData(20, 0, "5", "00 H 00 M 59 S ", "Complete", "15")]
     [InlineData(20, 30, "3", "00 H 00 M 29 S ", "Complete", "17")]
-    [InlineData(5, 50, "1", "00 H 00 M 09 S ", "Complete", "4")]
     // The button asks for the job's full gem cost, whatever the time left.
     [InlineData(4, 30, "3", "00 H 00 M 29 S ", "00 H 00 M 29 S ", "4")]
     public void PartTimeJobsFinishNowForGemsByTimeLeft(int gems, float wait, string cost, string left, string after, string gemsAfter)

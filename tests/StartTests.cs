@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -29,37 +30,13 @@ public class StartTests
     [InlineData(new[] { 46, 57 }, 2, 0)]
     public void ColdStartGoesToTheAreaOfTheOwnedItems(int[] items, int scene, int lottery)
     {
-        string save = Play.NewSave();
-        PlayerPrefs.FilePath = save;
-        PlayerPrefs.SetInt("KEY_10", 1);
-        PlayerPrefs.SetString("KEY_0", "500");
-        foreach (int item in items)
-        {
-            PlayerPrefs.SetInt("KEY_2" + item, 1);
-        }
-        PlayerPrefs.Save();
-
-        Play.Start(save);
+        Play.Start(Play.Saved(items.Select(item => "KEY_2" + item + "=1").Append("KEY_0=500").ToArray()));
         Play.Do("GameManager OnClickedScratchButton");
         GameManager gm = Play.Game();
 
         Assert.Equal(scene, gm._Int_SceneNum);
         Assert.Equal(lottery, gm.GetCurrentLotteryIndex());
         Assert.Equal(500, gm.GetMoney());
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
-    public void MovingToAnotherAreaFadesTheNextSceneIn()
-    {
-        GameManager gm = Play.Start();
-        gm.SaveItem(46, true);
-        gm.ChangeScene(1);
-        Host.Run(2);
-
-        GameManager next = Play.Game();
-        Assert.Equal(1, next._Int_SceneNum);
-        Assert.True(next._Image_Cover.color.a <= 0);
         Assert.Empty(Host.Errors);
     }
 }

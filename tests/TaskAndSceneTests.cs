@@ -8,26 +8,6 @@ public class TaskAndSceneTests
 {
     static readonly string[] Tuto = { "TASK_TUTO0=1", "TASK_TUTO1=1", "TASK_TUTO2=1", "TASK_TUTO3=1" };
 
-    // A save past the first launch plus "key=value" lines (KEY_0, TASK_VALUE, TASK_DATE strings).
-    static GameManager Begin(params string[] prefs)
-    {
-        string save = Play.NewSave();
-        PlayerPrefs.FilePath = save;
-        foreach (string p in prefs.Prepend("KEY_20=1").Prepend("KEY_10=1"))
-        {
-            string[] kv = p.Split('=', 2);
-            if (kv[0] == "KEY_0" || kv[0] == "TASK_VALUE" || kv[0] == "TASK_DATE") PlayerPrefs.SetString(kv[0], kv[1]);
-            else PlayerPrefs.SetInt(kv[0], int.Parse(kv[1]));
-        }
-        PlayerPrefs.Save();
-        return Play.Start(save);
-    }
-
-    static string[] Owned(int first, int last, params string[] more)
-    {
-        return Enumerable.Range(first, last - first + 1).Select(i => "KEY_2" + i + "=1").Concat(more).ToArray();
-    }
-
     static T Part<T>(string name) where T : Component
     {
         return Resources.FindObjectsOfTypeAll<GameObject>().First(g => g.name == name).GetComponent<T>();
@@ -49,12 +29,10 @@ public class TaskAndSceneTests
     [Fact]
     public void TutorialStepsRunInOrderThenARandomTaskAppears()
     {
-        Begin("KEY_0=1000000");
+        Play.Start(Play.Saved("KEY_0=1000000"));
         Play.Do("TapView OnClicked_TapButton 0");
         for (int i = 0; i < 9; i++) Play.Do("Lottery_0 OnClickedUpgrade");
-        Play.Do("TapView OnClicked_TapButton 3");
-        Play.Do("Item_1 OnClicked_BuyButton");
-        Play.Do("BuyItemPopUp OnClicked_BuyWithMoney");
+        Play.BuyItem(1);
         Play.Do("TapView OnClicked_TapButton 0");
         Play.Do("Lottery_1 OnClickedUpgrade");
         Assert.Equal("10 / 10", Play.Text("HUD/TaskView/Count"));
@@ -85,7 +63,7 @@ public class TaskAndSceneTests
     public void TutorialGoesOnAtTheFirstUnfinishedStep(int done, string task, string count, bool helper, bool item)
     {
         // Step 100's saved count is kept only while that step is shown.
-        Begin(Tuto.Take(done).Concat(new[] { "TASK_INDEX=100", "TASK_VALUE=4", "KEY_30=" + (helper ? 1 : 0), "KEY_21=" + (item ? 1 : 0) }).ToArray());
+        Play.Start(Play.Saved(Tuto.Take(done).Concat(new[] { "TASK_INDEX=100", "TASK_VALUE=4", "KEY_30=" + (helper ? 1 : 0), "KEY_21=" + (item ? 1 : 0) }).ToArray()));
         Assert.Equal(task, Play.Text("HUD/TaskView/Task"));
         Assert.Equal(count, Play.Text("HUD/TaskView/Count"));
         Assert.Equal("5", Play.Text("HUD/TaskView/Reward"));
@@ -96,7 +74,7 @@ public class TaskAndSceneTests
     [InlineData(18, "Scratch 350 tickets")]
     public void NewScratchTaskTierIsCappedAt3UpToSpoon2(int lastItem, string task)
     {
-        TaskControl tasks = Begin(Owned(1, lastItem, Tuto))._TaskControl;
+        TaskControl tasks = Play.Start(Play.Saved(Play.Owned(1, lastItem).Concat(Tuto).ToArray()))._TaskControl;
         tasks._Int_MaxTaskNum = 1;
         tasks._Arr_ChanceSet_7 = new[] { 0, 0, 0, 0, 0, 0, 1000 };
         PlayerPrefs.SetInt("TASK_INDEX", -1);
@@ -113,7 +91,7 @@ public class TaskAndSceneTests
     [InlineData(200, 1, "Hire 2 helpers", 2, 0, 10, true)]
     public void TaskGoalAndRewardFollowTheTier(int index, int tier, string task, double goal, double goalMps, double gems, bool isGem)
     {
-        GameManager gm = Begin(Tuto.Concat(new[] { "TASK_INDEX=" + index, "TASK_NUM=" + tier }).ToArray());
+        GameManager gm = Play.Start(Play.Saved(Tuto.Concat(new[] { "TASK_INDEX=" + index, "TASK_NUM=" + tier }).ToArray()));
         double mps = gm.GetTotalMPS();
         string goalText = Util.GetMoenyString(goal + goalMps * mps);
         Assert.Equal(string.Format(task, goalText), Play.Text("HUD/TaskView/Task"));
@@ -127,7 +105,7 @@ public class TaskAndSceneTests
     [InlineData(2, 0, "1", "0", 50)]
     public void CollectingPaysGemsCappedAt30OrCoins(int index, int tier, string count, string gems, double mpsCoins)
     {
-        GameManager gm = Begin(Tuto.Concat(new[] { "TASK_INDEX=" + index, "TASK_NUM=" + tier, "TASK_VALUE=" + count }).ToArray());
+        GameManager gm = Play.Start(Play.Saved(Tuto.Concat(new[] { "TASK_INDEX=" + index, "TASK_NUM=" + tier, "TASK_VALUE=" + count }).ToArray()));
         double coins = gm.GetTotalMPS() * mpsCoins;
         Play.Do("TaskView OnClicked_Reward");
         Assert.Equal(gems, Play.Text("HUD/Gem"));
@@ -140,7 +118,7 @@ public class TaskAndSceneTests
     public void AfterTheTutorialANewTaskWaitsForItsTime(int secondsAgo, string shown)
     {
         // The tutorial's last reward taken, the game closed during the wait.
-        Begin(Tuto.Concat(new[] { "TASK_INDEX=103", "TASK_DATE=" + DateTime.Now.AddSeconds(-secondsAgo) }).ToArray());
+        Play.Start(Play.Saved(Tuto.Concat(new[] { "TASK_INDEX=103", "TASK_DATE=" + DateTime.Now.AddSeconds(-secondsAgo) }).ToArray()));
         Host.Run(5);
         string task = Play.Text("HUD/TaskView/Task");
         Assert.Equal(shown, task == null ? null : task.StartsWith("Buy an item") ? "old" : "new");
@@ -173,7 +151,7 @@ public class TaskAndSceneTests
     [Fact]
     public void RoomShowsCommentsNewsGirlsMoneyPerSecondAndStatus()
     {
-        GameManager gm = Begin(Owned(1, 12));
+        GameManager gm = Play.Start(Play.Saved(Play.Owned(1, 12).ToArray()));
         Assert.Equal("3 2 2 40 1000", string.Join(" ", new[] { "Luk", "Int", "Will", "Mood", "Pop" }.Select(s => Play.Text("HUD/StatusView/" + s))));
         Assert.Equal("Record jackpot won across town!", Play.Text("HUD/FlowTextView/News_0"));
         Girl girl = gm._Arr_Girl[0];
@@ -196,7 +174,7 @@ public class TaskAndSceneTests
     [InlineData(-6.5f, 1, true)]
     public void GirlsTurnAtTheirBounds(float start, int way, bool flipX)
     {
-        Girl girl = Begin(Owned(1, 12))._Arr_Girl[0];
+        Girl girl = Play.Start(Play.Saved(Play.Owned(1, 12).ToArray()))._Arr_Girl[0];
         girl.Init();
         girl.transform.position = new Vector3(start, -3, 0);
         Host.Run(0.5f);
@@ -208,10 +186,7 @@ public class TaskAndSceneTests
     [Fact]
     public void MoonBadgesAndAchievementsShowWhatIsDone()
     {
-        Begin("KEY_246=1", "KEY_257=1", "KEY_21=1");
-        Host.Frame();
-        Host.Frame();
-        GameManager gm = Play.Game();
+        GameManager gm = Play.Start(Play.Saved("KEY_246=1", "KEY_257=1", "KEY_21=1"));
         Assert.Equal(2, gm._Int_SceneNum);
         Play.Do("AchieveView SetActive 1");
         Assert.NotNull(Play.Text("PopUps/AchieveView/Achieve_1/Name"));
@@ -238,13 +213,11 @@ public class TaskAndSceneTests
     public void ScoreCloudSaveAndBurstsReachTheServices()
     {
         SocialControl._Dic_Leaderboard.Clear();
-        GameManager gm = Begin("KEY_0=2000000000000000000", "KEY_GEM=10", "TASK_INDEX=100", "TASK_VALUE=10");
+        GameManager gm = Play.Start(Play.Saved("KEY_0=2000000000000000000", "KEY_GEM=10", "TASK_INDEX=100", "TASK_VALUE=10"));
         SoundControl sound = gm._SoundControl;
         Play.Do("TaskView OnClicked_Reward");
         Assert.Equal("GemAppear,GemGet", Heard(3, sound._Ads_Gem));
-        Play.Do("TapView OnClicked_TapButton 3");
-        Play.Do("Item_1 OnClicked_BuyButton");
-        Play.Do("BuyItemPopUp OnClicked_BuyWithCrystal");
+        Play.BuyItem(1, true);
         Assert.Contains("KEY_GEM=10", SocialControl._Str_CloudSave);
         for (int i = 0; i < 8; i++) Play.Do("GameManager OnClickedScratchButton");
         Assert.Equal(gm.GetMoney() / 1e18, SocialControl._Dic_Leaderboard["LEADERBOARD_ID_TOTAL"], 6);
@@ -260,7 +233,7 @@ public class TaskAndSceneTests
     public void LeaderboardTakesEveryFiftiethGainAbove1e18()
     {
         SocialControl._Dic_Leaderboard.Clear();
-        GameManager gm = Begin();
+        GameManager gm = Play.Start(Play.Saved());
         gm.AddMoney(1);
         Assert.Empty(SocialControl._Dic_Leaderboard);
         PlayerPrefs.SetString("KEY_0", "2e18");

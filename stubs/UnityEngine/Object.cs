@@ -145,10 +145,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject, new()
-        {
-            return new T();
-        }
     }
 
     public class GameObject : Object
@@ -183,11 +179,6 @@ namespace UnityEngine
         public bool activeInHierarchy
         {
             get { return _activeSelf && !_destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
-        }
-
-        public bool CompareTag(string value)
-        {
-            return tag == value;
         }
 
         public void SetActive(bool value)
