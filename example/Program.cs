@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -8,8 +7,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The start: builds scene 0 and runs the frame loop. Each typed line stands in for a tap:
-/// `object method [args]` taps a button on screen that sends that handler to the named object, `wait seconds` runs the game,
-/// `show` prints every visible text. End of input pauses the game (it saves) and quits.
+/// `object method [args]` taps a button on screen that sends that handler to the named object,
+/// `wait seconds` runs the game, `show` prints every visible text. End of input pauses the game
+/// (it saves) and quits.
 /// </summary>
 public static class Program
 {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -18,8 +20,8 @@ public static class SceneBuilder
     static PartTimeInfo[] _PartTimes;
     static LuckyCatEventInfo[] _LuckyCats;
     static string _Language;
-    static readonly System.Collections.Generic.List<(GameObject button, UnityEngine.Object target, string method, object[] args)> _Wires =
-        new System.Collections.Generic.List<(GameObject, UnityEngine.Object, string, object[])>();
+    static readonly List<(GameObject button, UnityEngine.Object target, string method, object[] args)> _Wires =
+        new List<(GameObject, UnityEngine.Object, string, object[])>();
 
     /// <summary>
     /// Registers the three scenes with the engine's SceneManager, reading the data from dataDir.
@@ -140,7 +142,7 @@ public static class SceneBuilder
         {
             return value == "1" || value == "true";
         }
-        return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+        return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
     }
 
     static bool Covered(Transform cell)

@@ -8,12 +8,11 @@ public static class SaveManager
 {
     const float _Float_Interval = 3f;
 
-    static float _Float_LastSaveTime;
-    static bool _HasSaved = false;
+    static float _Float_LastSaveTime = -_Float_Interval;
 
     public static void Save()
     {
-        if (!_HasSaved || Time.time - _Float_LastSaveTime >= _Float_Interval)
+        if (Time.time - _Float_LastSaveTime >= _Float_Interval)
         {
             SaveImd();
         }
@@ -22,7 +21,6 @@ public static class SaveManager
     public static void SaveImd()
     {
         PlayerPrefs.Save();
-        _HasSaved = true;
         _Float_LastSaveTime = Time.time;
     }
 }
