@@ -439,11 +439,6 @@ public static class SceneBuilder
         ad._PopUpView_LuckyCat = luckyCat;
         Wire(luckyCat._Text_No, luckyCat, "OnClicked_NoButton");
         Wire(luckyCat._Text_Yes, luckyCat, "OnClicked_YesButton");
-        // The cat that the scene shows, one for each event.
-        for (int i = 0; i < _LuckyCats.Length; i++)
-        {
-            Wire(Btn("Cat_" + i, hud, out _), luckyCat, "InitLuckyCatEvent", i);
-        }
 
         PopUpVIew_OffLineIncome offline = Make<PopUpVIew_OffLineIncome>("OfflineIncome", popups, false);
         offline._GameManager = gm;
@@ -492,6 +487,13 @@ public static class SceneBuilder
         task._Arr_ChanceSet_7 = new[] { 300, 250, 150, 100, 100, 50, 50 };
         task._TaskView = BuildTaskView(hud, task, language);
         gm._TaskControl = task;
+        // The cat that the scene shows, one for each event; meeting it counts the lucky-cat task.
+        for (int i = 0; i < _LuckyCats.Length; i++)
+        {
+            Button cat = Btn("Cat_" + i, hud, out _);
+            Wire(cat, luckyCat, "InitLuckyCatEvent", i);
+            Wire(cat, task, "Count_Cat");
+        }
 
         GetItemView getItem = BuildGetItemView(popups, gm);
         GetFriendView getFriend = BuildGetFriendView(popups, gm);

@@ -112,6 +112,20 @@ public class TaskAndSceneTests
         Assert.Equal(Util.GetMoenyString(coins), Play.Text("HUD/Money"));
     }
 
+    [Fact]
+    public void TappingTheCatCountsTheLuckyCatTask()
+    {
+        Play.Start(Play.Saved(Tuto.Concat(new[] { "TASK_INDEX=2", "TASK_NUM=1" }).ToArray()));
+        Assert.Equal("Meet the lucky cat 2 times", Play.Text("HUD/TaskView/Task"));
+        Play.Do("LuckyCat InitLuckyCatEvent 1");
+        Assert.Equal("1 / 2", Play.Text("HUD/TaskView/Count"));
+        Play.Do("LuckyCat OnClicked_NoButton");
+        Play.Do("LuckyCat InitLuckyCatEvent 0");
+        Assert.Equal("2 / 2", Play.Text("HUD/TaskView/Count"));
+        Assert.DoesNotContain("not tappable", Play.Do("TaskView OnClicked_Reward"));
+        Assert.StartsWith("0 / ", Play.Text("HUD/TaskView/Count"));
+    }
+
     [Theory]
     [InlineData(0, null)]
     [InlineData(120, "new")]
