@@ -214,9 +214,8 @@ public class Cell_PartTime : Cell
             InitRemainTime(timeSpan);
         }
 
-        // Button enabling checks the base gem cost from the info, while the popup receives the
-        // time-scaled _Int_GemCost.
-        _Btn_ImdComp.interactable = (_GameManger.GetCrystal() >= _Info._Int_CostImdComp);
+        // Button enabling checks the time-scaled _Int_GemCost, the cost the popup charges.
+        _Btn_ImdComp.interactable = (_GameManger.GetCrystal() >= _Int_GemCost);
         _Rtr_ProgressBar.sizeDelta = rtr_ProgressBar;
     }
 

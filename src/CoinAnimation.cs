@@ -166,6 +166,7 @@ public class CoinAnimation : MonoBehaviour {
 
         if (coinCount <= 0) {
             coinCount = 1;
+            coinCounts[startIndex] = 1;
 		} else if (coinCount > _Int_MAXCoinCount) {
             coinCount = _Int_MAXCoinCount;
 		}

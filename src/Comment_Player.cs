@@ -23,6 +23,7 @@ public class Comment_Player : MonoBehaviour
     private List<string> _List_CommentKey;
 
     private int _Int_SpoonIndex = -1;
+    private Coroutine _Coroutine_ShowText;
 
     public void InitComment()
     {
@@ -44,9 +45,10 @@ public class Comment_Player : MonoBehaviour
         while (true)
         {
             
-            // Started without waiting, so bubbles overlap when the disappear time is longer than
-            // the interval.
-            StartCoroutine(ShowText());
+            // Started without waiting; a bubble still shown is stopped so it cannot hide the new one.
+            if (_Coroutine_ShowText != null)
+                StopCoroutine(_Coroutine_ShowText);
+            _Coroutine_ShowText = StartCoroutine(ShowText());
             yield return new WaitForSeconds(_Float_MinTime);
         }
     }

@@ -27,6 +27,7 @@ public class FeverGauge : MonoBehaviour
     int _Int_CurrentGauge;
     int _Int_DecCount;
     bool _IsFever = false;
+    Coroutine _Coroutine_FeverEffect;
 
     private void Awake()
     {
@@ -101,15 +102,12 @@ public class FeverGauge : MonoBehaviour
         // A tap resets the idle countdown, which puts the drain back to normal speed.
         _Int_DecCount = _Int_DecBoostThreshold;
 
-        // Clamped at max; the bar keeps its last width when clamped.
+        // Clamped at max, where the bar is full.
         if (_Int_CurrentGauge > _Int_MaxGauge)
         {
             _Int_CurrentGauge = _Int_MaxGauge;
         }
-        else
-        {
-            _Rtr_Bar.sizeDelta = new Vector2(_Float_WidthPerGauge * _Int_CurrentGauge, _Rtr_Bar.sizeDelta.y);
-        }
+        _Rtr_Bar.sizeDelta = new Vector2(_Float_WidthPerGauge * _Int_CurrentGauge, _Rtr_Bar.sizeDelta.y);
     }
 
     public void DecreseGauge(int value)
@@ -120,10 +118,7 @@ public class FeverGauge : MonoBehaviour
         {
             _Int_CurrentGauge = 0;
         }
-        else
-        {
-            _Rtr_Bar.sizeDelta = new Vector2(_Float_WidthPerGauge * _Int_CurrentGauge, _Rtr_Bar.sizeDelta.y);
-        }
+        _Rtr_Bar.sizeDelta = new Vector2(_Float_WidthPerGauge * _Int_CurrentGauge, _Rtr_Bar.sizeDelta.y);
     }
 
     public bool GetIsOverThreshold()
@@ -140,14 +135,14 @@ public class FeverGauge : MonoBehaviour
     {
         _IsFever = true;
         _GameManager.StartFever();
-        StartCoroutine(FeverEffect());
+        _Coroutine_FeverEffect = StartCoroutine(FeverEffect());
     }
 
     public void EndFever()
     {
         _IsFever = false;
         _GameManager.EndFever();
-        StopCoroutine(FeverEffect());
+        StopCoroutine(_Coroutine_FeverEffect);
         _Image_Bar.color = _Arr_BarColor[0];
     }
 

@@ -38,9 +38,9 @@ public class LotteryInfo : ScriptableObject {
         _Int_TotalAmount += _Arr_probabilty[i];
       }
       for (int i = 0; i < _Int_NumberOfSlot; i++) {
-        // Integer division: with weights 50 and 30 (total 80), the prizes are BasicPrize*1 and
-        // BasicPrize*2, not 1.6 and 2.67. A zero weight throws.
-        _Arr_Prize[i] = _Double_BasicPrize * (_Int_TotalAmount / _Arr_probabilty[i]);
+        // Prize is BasicPrize times total over weight: with weights 50 and 30 (total 80), 1.6 and
+        // 2.67 times BasicPrize. A zero weight gives an infinite prize.
+        _Arr_Prize[i] = _Double_BasicPrize * ((double)_Int_TotalAmount / _Arr_probabilty[i]);
         // Expected payout per spin, the sum of prize times its probability.
         _Double_BasicMPS += _Arr_Prize[i] * ((double)_Arr_probabilty[i] / (double)_Int_TotalAmount);
       }

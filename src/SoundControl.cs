@@ -162,6 +162,8 @@ public class SoundControl : MonoBehaviour
             _Int_CoinGetCount--;
             yield return null;
         }
+        // Cleared so that the next call starts the sound again after an early stop.
+        _Int_CoinGetCount = 0;
         _Ads_CoinGet.Stop();
     }
 

@@ -293,7 +293,8 @@ public class TaskControl : MonoBehaviour
         PlayerPrefs.SetString(_KEY_VALUE, _Double_Count.ToString());
         PlayerPrefs.SetInt(_KEY_INDEX, _Int_Index);
         // The saved reward time starts the wait before the next task appears.
-        PlayerPrefs.SetString(_KEY_DATE, System.DateTime.Now.ToString());
+        _Date_LastTime = System.DateTime.Now;
+        PlayerPrefs.SetString(_KEY_DATE, _Date_LastTime.ToString());
         SaveManager.SaveImd();
 
 

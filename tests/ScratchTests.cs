@@ -69,9 +69,13 @@ public class ScratchTests
         }
         Assert.StartsWith("3 / ", Play.Text("HUD/TaskView/Count"));
         Assert.Contains("ACHIEVEMENT_ID_SCRATCH", SocialControl._Set_Achievement);
-        // The last burst flies into the money bag with its sound.
+        // The next burst flies into the money bag with its sound.
+        for (int i = 0; i < gm._Lottery.GetMaxHp(); i++)
+        {
+            Play.Do(Tap);
+        }
         bool heard = false;
-        for (int frame = 0; frame < 120; frame++)
+        for (int frame = 0; frame < 180; frame++)
         {
             Host.Frame();
             heard |= gm._SoundControl._Ads_CoinGet.isPlaying;
@@ -240,5 +244,9 @@ public class ScratchTests
         int before = gm._FeverGauge.GetCount();
         gm._FeverGauge.IncreseGauge();
         Assert.Equal(gm._FeverGauge._Int_IncUnit + 1, gm._FeverGauge.GetCount() - before);
+        Host.Run(2);    // an odd gauge drains past zero: the bar empties
+        Assert.Equal(0, gm._FeverGauge._Rtr_Bar.sizeDelta.x);
+        for (int i = 0; i < 100; i++) gm._FeverGauge.IncreseGauge();
+        Assert.Equal(300, gm._FeverGauge._Rtr_Bar.sizeDelta.x);    // clamped at max: full
     }
 }

@@ -40,7 +40,7 @@ public class ShopTabsTests
         Play.Do("Lottery_0 OnClickedUpgrade");
 
         Assert.Equal("Lv 2", Play.Text("TapView/Tab_0/Lottery_0/Level"));
-        Assert.Equal("481", Play.Text("HUD/Money"));
+        Assert.Equal("400", Play.Text("HUD/Money"));
         Assert.Equal("1st Prize - 570", Play.Text("TapView/Tab_0/Lottery_0/FirstPrize"));
         Assert.Equal(2, PlayerPrefs.GetInt("KEY_10"));
         // The ticket on screen now pays by the new level.
@@ -111,7 +111,7 @@ public class ShopTabsTests
         Assert.Equal("Complete", Play.Text("TapView/Tab_1/PartTime_0/RemainTime"));
         Assert.True(Alert(1));
         Play.Do("PartTime_0 OnClickedRewardButton");
-        Assert.Equal("1.83K", Play.Text("HUD/Money"));
+        Assert.Equal("2.00K", Play.Text("HUD/Money"));
         Assert.Equal("00 H 00 M 59 S ", Play.Text("TapView/Tab_1/PartTime_0/RemainTime"));
         Assert.False(Alert(1));
         Assert.Empty(Host.Errors);
@@ -222,8 +222,8 @@ public class ShopTabsTests
 
     [Theory]
     [InlineData(20, 30, "3", "00 H 00 M 29 S ", "Complete", "17")]
-    // The button asks for the job's full gem cost, whatever the time left.
-    [InlineData(4, 30, "3", "00 H 00 M 29 S ", "00 H 00 M 29 S ", "4")]
+    // The button asks for the cost by the time left: 2 gems cannot pay 3.
+    [InlineData(2, 30, "3", "00 H 00 M 29 S ", "00 H 00 M 29 S ", "2")]
     public void PartTimeJobsFinishNowForGemsByTimeLeft(int gems, float wait, string cost, string left, string after, string gemsAfter)
     {
         StartWith(1000, 0, 0, "KEY_GEM=" + gems);

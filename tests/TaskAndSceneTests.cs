@@ -29,7 +29,8 @@ public class TaskAndSceneTests
     [Fact]
     public void TutorialStepsRunInOrderThenARandomTaskAppears()
     {
-        Play.Start(Play.Saved("KEY_0=1000000"));
+        string save = Play.Saved("KEY_0=1000000");
+        Play.Start(save);
         Play.Do("TapView OnClicked_TapButton 0");
         for (int i = 0; i < 9; i++) Play.Do("Lottery_0 OnClickedUpgrade");
         Play.BuyItem(1);
@@ -51,6 +52,11 @@ public class TaskAndSceneTests
         Assert.Equal("1 / 1", Play.Text("HUD/TaskView/Count"));
         Play.Do("TaskView OnClicked_Reward");
         Assert.Equal("20", Play.Text("HUD/Gem"));
+        // The next task comes 30 to 60 seconds (the machine's) after the reward.
+        Assert.Equal("Buy an item", Play.Text("HUD/TaskView/Task"));
+        PlayerPrefs.SetString("TASK_DATE", DateTime.Now.AddSeconds(-61).ToString());
+        PlayerPrefs.Save();
+        Play.Start(save);
         Assert.Matches(@"^(Scratch \d+ tickets|Earn .+ coins|Meet the lucky cat 1 times|Finish \d+ part-time jobs)$", Play.Text("HUD/TaskView/Task"));
         Assert.Empty(Host.Errors);
     }
@@ -123,7 +129,6 @@ public class TaskAndSceneTests
         Play.Do("LuckyCat InitLuckyCatEvent 0");
         Assert.Equal("2 / 2", Play.Text("HUD/TaskView/Count"));
         Assert.DoesNotContain("not tappable", Play.Do("TaskView OnClicked_Reward"));
-        Assert.StartsWith("0 / ", Play.Text("HUD/TaskView/Count"));
     }
 
     [Theory]
@@ -237,6 +242,13 @@ public class TaskAndSceneTests
         Assert.Equal(gm.GetMoney() / 1e18, SocialControl._Dic_Leaderboard["LEADERBOARD_ID_TOTAL"], 6);
         Assert.Equal("CoinAppear,CoinGet", Heard(3, sound._Ads_CoinAppear, sound._Ads_CoinGet));
         Play.Do("GameManager OnCLickedSettingButton");
+        // Sound effects off and on while the coins arrive: the next burst is heard.
+        for (int i = 0; i < 8; i++) Play.Do("GameManager OnClickedScratchButton");
+        for (int i = 0; i < 300 && !sound._Ads_CoinGet.isPlaying; i++) Host.Frame();
+        Play.Do("PopUpView OnClicked_SFX");
+        Play.Do("PopUpView OnClicked_SFX");
+        for (int i = 0; i < 8; i++) Play.Do("GameManager OnClickedScratchButton");
+        Assert.Equal("CoinGet", Heard(3, sound._Ads_CoinGet));
         Play.Do("PopUpView OnClicked_Reset");
         Play.Do("NoticeYorN OnClicked_BtnYES");
         Assert.Null(SocialControl._Str_CloudSave);
