@@ -440,7 +440,7 @@ public static class SceneBuilder
         Wire(luckyCat._Text_No, luckyCat, "OnClicked_NoButton");
         Wire(luckyCat._Text_Yes, luckyCat, "OnClicked_YesButton");
 
-        PopUpVIew_OffLineIncome offline = Make<PopUpVIew_OffLineIncome>("OfflineIncome", popups, false);
+        PopUpView_OffLineIncome offline = Make<PopUpView_OffLineIncome>("OfflineIncome", popups, false);
         offline._GameManager = gm;
         offline._AdControl = ad;
         offline._NoticeView = notice;

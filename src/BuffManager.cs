@@ -177,9 +177,9 @@ public class BuffManager : MonoBehaviour {
     }
     public bool BufIsOn_AutoScratch() {
         // Off while cat scratch runs, matching the frozen auto countdown.
-        bool a = _Int_BufCount_AutoScratch > 0;
-        bool b = _Int_BufCount_CatScratch > 0;
-        return a && !b;
+        bool isAutoScratch = _Int_BufCount_AutoScratch > 0;
+        bool isCatScratch = _Int_BufCount_CatScratch > 0;
+        return isAutoScratch && !isCatScratch;
     }
     public bool BufIsOn_CatScratch() {
         return _Int_BufCount_CatScratch > 0;

@@ -100,7 +100,7 @@ public class Cell_PartTime : Cell
         _Image_Frame.sprite = _Arr_FrameSprite[_Info._Int_RequireSpoonIndex];
         _Image_Icon.sprite = _Info._Sprite_Icon;
         _Text_Level.text = "Lv " + _Int_Level;
-        _GameManger._LanguageControl.SetLanguageToTextComp_1(_Text_Name, 4);
+        _GameManger._LanguageControl.SetLanguageToTextComp(_Text_Name, 4);
         _Text_Name.text = _GameManger._LanguageControl.getCurrentLanguageText("JOB_" + _Info._Int_Index);
         _Text_Reward.text = Util.GetMoenyString(GetReward());
         _Text_Cost.text = Util.GetMoenyString(_Double_Cost);

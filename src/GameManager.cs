@@ -49,7 +49,7 @@ public class GameManager : MonoBehaviour
     public Clock _Clock;
     public SoundControl _SoundControl;
     public PopUpView _PopUpView;
-    public PopUpVIew_OffLineIncome _PupUpView_OffLine;
+    public PopUpView_OffLineIncome _PupUpView_OffLine;
     public BuffManager _BufManager;
     #endregion
 
@@ -872,7 +872,7 @@ public class GameManager : MonoBehaviour
     }
     public void AddCrystal(int value)
     {
-        _MoneyControl.set_Gem(value);
+        _MoneyControl.AddGem(value);
     }
     public bool SubCrystal(int value)
     {
@@ -885,7 +885,7 @@ public class GameManager : MonoBehaviour
     public void AddMoney(double value)
     {
         _Int_LeaderboradCount--;
-        _MoneyControl.set_Money(value);
+        _MoneyControl.AddMoney(value);
         _MPSMeter.AddMPSInfo(value);
         _TaskControl.Count_Money(value);
         CheckUpgrade();
@@ -912,11 +912,11 @@ public class GameManager : MonoBehaviour
     }
     public double GetMoney()
     {
-        return _MoneyControl.get_Money();
+        return _MoneyControl.GetMoney();
     }
     public int GetCrystal()
     {
-        return _MoneyControl.get_Gem();
+        return _MoneyControl.GetGem();
     }
     public int GetCurrentLotteryIndex()
     {

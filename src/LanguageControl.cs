@@ -62,11 +62,6 @@ public class LanguageControl : MonoBehaviour
         text.font = _Arr_Font[_Int_LanguageIndex];
     }
 
-    public void SetLanguageToTextComp_1(Text text, int n)
-    {
-        SetLanguageToTextComp(text, n);
-    }
-
     void LoadTable()
     {
         // Read on first use, once the scene has set the table.

@@ -27,7 +27,7 @@ public class MoneyControl : MonoBehaviour
     /// <summary>
     /// Adds value to the money.
     /// </summary>
-    public void set_Money(double value)
+    public void AddMoney(double value)
     {
         _Double_Money += value;
         SaveMoney();
@@ -36,7 +36,7 @@ public class MoneyControl : MonoBehaviour
     /// <summary>
     /// Adds value to the gems.
     /// </summary>
-    public void set_Gem(int value)
+    public void AddGem(int value)
     {
         _Int_Gem += value;
         SaveGem();
@@ -67,12 +67,12 @@ public class MoneyControl : MonoBehaviour
         return true;
     }
 
-    public double get_Money()
+    public double GetMoney()
     {
         return _Double_Money;
     }
 
-    public int get_Gem()
+    public int GetGem()
     {
         return _Int_Gem;
     }

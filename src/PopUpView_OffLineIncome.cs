@@ -3,7 +3,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Pop-up paying money earned while away, doubled when the player watches an ad.
 /// </summary>
-public class PopUpVIew_OffLineIncome : MonoBehaviour
+public class PopUpView_OffLineIncome : MonoBehaviour
 {
     public GameManager _GameManager;
     public ADControl _AdControl;

@@ -16,7 +16,7 @@ public class TaskControl : MonoBehaviour
 
     int _Int_Index;
     int _Int_Number;
-    double _Int_AppearTime;
+    double _Double_AppearTime;
     double _Double_Count;
     double _Double_GoalCount;
     double _Double_RewardCoin;
@@ -82,10 +82,10 @@ public class TaskControl : MonoBehaviour
         {
             // Int Random.Range excludes _Int_MaxTime, so the delay is MinTime to MaxTime-1
             // seconds.
-            _Int_AppearTime = Random.Range(_Int_MinTime, _Int_MaxTime);
+            _Double_AppearTime = Random.Range(_Int_MinTime, _Int_MaxTime);
             // Waits a random 0.5-second-polled delay after the last reward time; with no saved
             // date the 1970 default makes the wait end at once.
-            while (System.DateTime.Now.Subtract(_Date_LastTime).TotalSeconds < _Int_AppearTime)
+            while (System.DateTime.Now.Subtract(_Date_LastTime).TotalSeconds < _Double_AppearTime)
             {
                 yield return new WaitForSeconds(0.5f);
             }

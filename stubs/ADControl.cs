@@ -7,7 +7,7 @@ public class ADControl : MonoBehaviour
 {
     public GameManager _GameManager;
     public PopUpView_LuckyCat _PopUpView_LuckyCat;
-    public PopUpVIew_OffLineIncome _PopUpView_OffLineIncome;
+    public PopUpView_OffLineIncome _PopUpView_OffLineIncome;
 
     public void ShowAd(int index)
     {
