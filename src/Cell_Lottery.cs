@@ -41,8 +41,7 @@ public class Cell_Lottery : Cell
         _info.InitWithLevel(_Int_Level);
         _GamaManager._LanguageControl.SetLanguageToTextComp(_Text_Name, 4);
         _Text_Name.text = _GamaManager._LanguageControl.getCurrentLanguageText("LOTTERY_" + _info._Int_LotteryIndex);
-        string level = "Lv "+ _Int_Level;
-        _Text_Level.text = level;
+        _Text_Level.text = "Lv "+ _Int_Level;
 
         // Levels 0 and 1 both show the level-1 prize, so a locked ticket still shows a prize.
         if (_Int_Level <= 1)
@@ -147,9 +146,7 @@ public class Cell_Lottery : Cell
     {
         if (_Int_Level < _Int_MaxLevel)
         {
-            double money = _GamaManager.GetMoney();
-
-            return money >= _Double_Cost;
+            return _GamaManager.GetMoney() >= _Double_Cost;
         }
 
         return false;

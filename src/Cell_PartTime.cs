@@ -167,7 +167,6 @@ public class Cell_PartTime : Cell
         
         // Rebuilds bar width, remaining time, gem cost and buttons from elapsed time since the
         // saved start.
-        string tempString = null;
         Vector2 rtr_ProgressBar;
         Clock clock = _GameManger._Clock;
 
@@ -193,8 +192,7 @@ public class Cell_PartTime : Cell
             rtr_ProgressBar.x = _Float_ProgressBarOrigin_x;
             _Btn_Reward.gameObject.SetActive(true);
             _Btn_ImdComp.gameObject.SetActive(false);
-            tempString = "Complete";
-            _Text_RemainTime.text = tempString;
+            _Text_RemainTime.text = "Complete";
             _IsStarted = false;
 
             _Btn_Reward.interactable = true;

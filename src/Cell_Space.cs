@@ -17,10 +17,8 @@ public class Cell_Space : Cell
     public override void InitWithIndex(int index)
     {
         
-        int currScenNum = _GameManager._Int_SceneNum;
-
         // The current area cannot be chosen again, but it is never shown as locked.
-        if(currScenNum == _Int_TargetScenNum)
+        if(_GameManager._Int_SceneNum == _Int_TargetScenNum)
         {
             _Btn_Move.interactable = false;
             _Gobj_Cover.SetActive(false);

@@ -85,7 +85,7 @@ public class CoinAnimation : MonoBehaviour {
                 gemValue = 1;
             }
             if (gem >= gemValue) {
-                gemCounts[i] = ((int)(gem / gemValue));
+                gemCounts[i] = gem / gemValue;
                 gem -= gemValue * gemCounts[i];
                 gemCount += gemCounts[i];
 
@@ -133,7 +133,7 @@ public class CoinAnimation : MonoBehaviour {
 
                 objects[objectCount]._SpriteRenderer.sprite = _Arr_GemSprite[startIndex];
                 gemCounts[startIndex]--;
-                objectCount++; ;
+                objectCount++;
             }
         }
         return objects;
@@ -161,7 +161,7 @@ public class CoinAnimation : MonoBehaviour {
         }
         // Only half as many sprites are shown, rounded down, then clamped to 1.._Int_MAXCoinCount;
         // 23 becomes 11, all from the largest denominations.
-        coinCount = (int)(coinCount / 2);
+        coinCount = coinCount / 2;
 
 
         if (coinCount <= 0) {
@@ -201,7 +201,7 @@ public class CoinAnimation : MonoBehaviour {
 
                 objects[objectCount]._SpriteRenderer.sprite = _Arr_CoinSprite[startIndex];
                 coinCounts[startIndex]--;
-                objectCount++; ;
+                objectCount++;
             }
         }
 

@@ -63,8 +63,7 @@ public class Comment_Player : MonoBehaviour
 
         // 진행
         int rand = Random.Range(0, _List_CommentKey.Count);
-        string comment;
-        comment = _LanguageControl.getCurrentLanguageText("COMMENT_" + _List_CommentKey[rand]);
+        string comment = _LanguageControl.getCurrentLanguageText("COMMENT_" + _List_CommentKey[rand]);
         _List_CommentKey.RemoveAt(rand);
         // Follows the player each frame by converting world position to screen position.
         _Rtr_This.position = Camera.main.WorldToScreenPoint(_Tr_Player.position);
@@ -96,8 +95,8 @@ public class Comment_Player : MonoBehaviour
             _List_CommentKey.Add("P_" + i);
         }
 
-        int num = _Arr_MaxNumOfComment[_Int_SpoonIndex];
-        for (int i = 0; i < num; i++)
+        int spoonCommentCount = _Arr_MaxNumOfComment[_Int_SpoonIndex];
+        for (int i = 0; i < spoonCommentCount; i++)
         {
 
             _List_CommentKey.Add(_Int_SpoonIndex + "_" + i);

@@ -450,10 +450,9 @@ public class GameManager : MonoBehaviour
         {
             double prize = _Lottery.GetPrize();
             int grade = _Lottery.GetGrade();
-            // Tax applies only to grades 3 and up... the check is grade < 3, so grades 0 to 2 are
-            // taxed. The rate is _Int_TaxRate minus the Int stat, in percent. Example: rate 20 and
-            // Int 5 take 15% off 1000, leaving 850. An Int stat above the rate makes the deduction
-            // negative and raises the prize.
+            // Grades 0 to 2 are taxed. The rate is _Int_TaxRate minus the Int stat, in percent.
+            // Example: rate 20 and Int 5 take 15% off 1000, leaving 850. An Int stat above the
+            // rate makes the deduction negative and raises the prize.
             if(grade < 3)
             {
                 prize -= prize * ((_Int_TaxRate - GetInt()) * 0.01);
@@ -785,8 +784,7 @@ public class GameManager : MonoBehaviour
     #region Friend
     public int LoadFriendLevel(int index)
     {
-        int level = PlayerPrefs.GetInt("KEY_3" + index, 0);
-        return level;
+        return PlayerPrefs.GetInt("KEY_3" + index, 0);
     }
     public void SaveFriendLevel(int index, int level)
     {
@@ -805,8 +803,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void SaveItem(int index, bool value)
     {
-        int valueTemp = value == true ? 1 : 0;
-        PlayerPrefs.SetInt("KEY_2" + index, valueTemp);
+        PlayerPrefs.SetInt("KEY_2" + index, value == true ? 1 : 0);
         SaveManager.SaveImd();
     }
     #endregion

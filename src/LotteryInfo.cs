@@ -42,7 +42,7 @@ public class LotteryInfo : ScriptableObject {
         // 2.67 times BasicPrize. A zero weight gives an infinite prize.
         _Arr_Prize[i] = _Double_BasicPrize * ((double)_Int_TotalAmount / _Arr_probabilty[i]);
         // Expected payout per spin, the sum of prize times its probability.
-        _Double_BasicMPS += _Arr_Prize[i] * ((double)_Arr_probabilty[i] / (double)_Int_TotalAmount);
+        _Double_BasicMPS += _Arr_Prize[i] * ((double)_Arr_probabilty[i] / _Int_TotalAmount);
       }
       // Must come after the MPS loop, because GetCostWithLevel(1) reads _Double_BasicMPS.
       _Double_BasicCost = GetCostWithLevel(1) * 2;

@@ -24,7 +24,7 @@ public class PartTimeInfo : ScriptableObject {
 
   public double GetTotalWorkSecWithLevel (int level) {
     // Work time shrinks by 0.5% per level, reaching zero at level 200.
-    return _Double_TotalWorkSec * ((1) - level * 0.005);
+    return _Double_TotalWorkSec * (1 - level * 0.005);
   }
 
   public int GetCurrentGemCost (int level, double remainTime) {

@@ -23,7 +23,7 @@ public class PopUpView_OffLineIncome : MonoBehaviour
         _GameManager._LanguageControl.SetLanguageToTextComp(_Text_Title, 3);
         _GameManager._LanguageControl.SetLanguageToTextComp(_Text_Description, 3);
         _Text_Title.text = _GameManager._LanguageControl.getCurrentLanguageText("OFFLINE_T");
-        _Text_Description.text = Util.GetMoenyString(_money) + string.Empty + _GameManager._LanguageControl.getCurrentLanguageText("OFFLINE_D");
+        _Text_Description.text = Util.GetMoenyString(_money) + _GameManager._LanguageControl.getCurrentLanguageText("OFFLINE_D");
 
         _GameManager._LanguageControl.SetLanguageToTextComp(_Text_No, 3);
         _GameManager._LanguageControl.SetLanguageToTextComp(_Text_Yes, 3);
