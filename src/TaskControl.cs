@@ -48,8 +48,8 @@ public class TaskControl : MonoBehaviour
         LoadTaskData();
 
         // Index가 -1 일 경우 아직 한번도 접속하지 않았단 뜻
-        // A tutorial step still saved after the tutorial ended (closed during the wait) waits too.
-        if (_Int_Index == -1 || (_Int_Index >= 100 && _Int_Index < 200 && GetIsFinishTutorial(3)))
+        // A saved reward time means the task was claimed and the next one has not come yet.
+        if (_Int_Index == -1 || GetIsWaiting())
         {
             StartCoroutine(Wait());
         }
@@ -94,6 +94,7 @@ public class TaskControl : MonoBehaviour
         // 튜토리얼하는 것으로 초기화
         else
             InitTutorial();
+        PlayerPrefs.DeleteKey(_KEY_DATE);
 
 
         // 보상이 젬일 경우
@@ -118,6 +119,7 @@ public class TaskControl : MonoBehaviour
             index = Random.Range(0, _Int_MaxTaskNum);
         }
         _Int_Number = 0;
+        _Double_Count = 0;
 
         _Int_Index = index;
         if (_Int_Index == 0 || _Int_Index == 1)
@@ -217,6 +219,9 @@ public class TaskControl : MonoBehaviour
     }
     public void InitSpecialTask(int index , int num)
     {
+        // A special task ends the wait for the next task.
+        StopAllCoroutines();
+        PlayerPrefs.DeleteKey(_KEY_DATE);
         _Int_Number = num;
 
         // Special tasks live at 200 and up; only 200 gets a goal and reward here, others stay at
@@ -296,6 +301,7 @@ public class TaskControl : MonoBehaviour
         _Date_LastTime = System.DateTime.Now;
         PlayerPrefs.SetString(_KEY_DATE, _Date_LastTime.ToString());
         SaveManager.SaveImd();
+        SetCount();
 
 
         Vector3 posForCoinIcon = Camera.main.ScreenToWorldPoint(_Rtr_CoinPos.position);
@@ -322,6 +328,10 @@ public class TaskControl : MonoBehaviour
 
         _TaskView.SetCount(_Double_Count, _Double_GoalCount);
     }
+    bool GetIsWaiting()
+    {
+        return PlayerPrefs.HasKey(_KEY_DATE);
+    }
     bool GetIsFinishTutorial(int index)
     {
         return PlayerPrefs.GetInt(_KEY_TUTO + index, 0) == 1;
@@ -346,7 +356,7 @@ public class TaskControl : MonoBehaviour
 
     public void Count_Scratch()
     {
-        if (_Int_Index == 0)
+        if (_Int_Index == 0 && !GetIsWaiting())
         {
             _Double_Count++;
             SetCount();
@@ -357,7 +367,7 @@ public class TaskControl : MonoBehaviour
     }
     public void Count_Money(double money)
     {
-        if (_Int_Index == 1)
+        if (_Int_Index == 1 && !GetIsWaiting())
         {
             _Double_Count+= money;
             SetCount();
@@ -368,7 +378,7 @@ public class TaskControl : MonoBehaviour
     }
     public void Count_Cat()
     {
-        if (_Int_Index == 2)
+        if (_Int_Index == 2 && !GetIsWaiting())
         {
             _Double_Count ++;
             SetCount();
@@ -379,7 +389,7 @@ public class TaskControl : MonoBehaviour
     }
     public void Count_Parttime()
     {
-        if (_Int_Index == 3|| _Int_Index == 101)
+        if ((_Int_Index == 3|| _Int_Index == 101) && !GetIsWaiting())
         {
             _Double_Count++;
             SetCount();
@@ -390,7 +400,7 @@ public class TaskControl : MonoBehaviour
     }
     public void Count_LotteryUpgrade()
     {
-        if (_Int_Index == 100)
+        if (_Int_Index == 100 && !GetIsWaiting())
         {
             _Double_Count++;
             SetCount();
@@ -401,7 +411,7 @@ public class TaskControl : MonoBehaviour
     }
     public void Count_FriendBuy()
     {
-        if (_Int_Index == 102 || _Int_Index == 200)
+        if ((_Int_Index == 102 || _Int_Index == 200) && !GetIsWaiting())
         {
             _Double_Count++;
             SetCount();
@@ -412,7 +422,7 @@ public class TaskControl : MonoBehaviour
     }
     public void Count_ItemBuy()
     {
-        if (_Int_Index == 103)
+        if (_Int_Index == 103 && !GetIsWaiting())
         {
             _Double_Count++;
             SetCount();

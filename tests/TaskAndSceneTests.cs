@@ -119,9 +119,10 @@ public class TaskAndSceneTests
     }
 
     [Fact]
-    public void TappingTheCatCountsTheLuckyCatTask()
+    public void TappingTheCatCountsTheLuckyCatTaskThatPaysOnce()
     {
-        Play.Start(Play.Saved(Tuto.Concat(new[] { "TASK_INDEX=2", "TASK_NUM=1" }).ToArray()));
+        string save = Play.Saved(Tuto.Concat(new[] { "TASK_INDEX=2", "TASK_NUM=1" }).ToArray());
+        Play.Start(save);
         Assert.Equal("Meet the lucky cat 2 times", Play.Text("HUD/TaskView/Task"));
         Play.Do("LuckyCat InitLuckyCatEvent 1");
         Assert.Equal("1 / 2", Play.Text("HUD/TaskView/Count"));
@@ -129,6 +130,15 @@ public class TaskAndSceneTests
         Play.Do("LuckyCat InitLuckyCatEvent 0");
         Assert.Equal("2 / 2", Play.Text("HUD/TaskView/Count"));
         Assert.DoesNotContain("not tappable", Play.Do("TaskView OnClicked_Reward"));
+        // In the wait for the next task the claimed one neither counts nor pays, after a restart too.
+        for (int run = 0; run < 2; run++)
+        {
+            Play.Do("LuckyCat InitLuckyCatEvent 1");
+            Play.Do("LuckyCat OnClicked_NoButton");
+            Play.Do("LuckyCat InitLuckyCatEvent 0");
+            Assert.Contains("not tappable", Play.Do("TaskView OnClicked_Reward"));
+            Play.Start(save);
+        }
     }
 
     [Theory]

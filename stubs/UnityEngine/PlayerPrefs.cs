@@ -66,6 +66,16 @@ namespace UnityEngine
             Values[key] = value;
         }
 
+        public static bool HasKey(string key)
+        {
+            return Values.ContainsKey(key);
+        }
+
+        public static void DeleteKey(string key)
+        {
+            Values.Remove(key);
+        }
+
         public static void Save()
         {
             File.WriteAllLines(_Path, Values.Select(p => p.Key + "\t" + (p.Value is int i
